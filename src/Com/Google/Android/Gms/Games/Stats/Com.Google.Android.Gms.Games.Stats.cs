@@ -1,0 +1,15 @@
+namespace Com.Google.Android.Gms.Games.Stats
+{
+    public interface Stats
+    {
+        Com.Google.Android.Gms.Common.Api.PendingResult<Stats_LoadPlayerStatsResultObject> loadPlayerStats(Com.Google.Android.Gms.Common.Api.GoogleApiClient apiClient, bool forceReload);
+    }
+
+    /// <summary>
+    /// Inherits Result, so getStatus is available next to getPlayerStats.
+    /// </summary>
+    public interface Stats_LoadPlayerStatsResult : Com.Google.Android.Gms.Common.Api.Result
+    {
+        PlayerStats getPlayerStats();
+    }
+}

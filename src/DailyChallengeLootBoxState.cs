@@ -1,0 +1,17 @@
+using System;
+
+using GameDataEditor;
+using static RCDefinitions;
+
+[Serializable]
+public class DailyChallengeLootBoxState {
+
+    /// <summary>
+    /// States whether you have fully completed all the daily challenges and have claimed this lootbox reward
+    /// </summary>
+    public bool claimed;
+
+    public DailyChallengeLootBoxState() {
+        claimed = false;
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// No behaviour beyond the base View.
+/// </summary>
+public class GameOverScreen : View {
+
+}

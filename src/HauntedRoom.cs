@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Start and Update are both empty, so this component has no runtime behaviour.
+/// </summary>
+public class HauntedRoom : MonoBehaviour
+{
+    void Start()
+    {
+    
+    }
+
+    void Update()
+    {
+    
+    }
+}

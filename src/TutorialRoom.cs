@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// A normal room with no extra behaviour.
+/// </summary>
+public class TutorialRoom : NormalRoom {
+}
