@@ -1,6 +1,5 @@
 using System;
 using GameDataEditor;
-using static RCDefinitions;
 
 [Serializable]
 public class BeastiaryState {

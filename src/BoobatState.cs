@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using Constants;
 
 public class BoobatState : FamiliarState {
 	public Boobat m_bat;

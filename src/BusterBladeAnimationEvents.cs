@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 using DG.Tweening;
 using System;
 

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using GameDataEditor;
-using I2.Loc;
 using System.Collections;
 using TMPro;
 using UnityEngine;

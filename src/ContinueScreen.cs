@@ -9,8 +9,6 @@ using EasyMobile;
 using Random = UnityEngine.Random;
 
 using DG.Tweening;
-using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 
 public class ContinueScreen : CnCView
 {

@@ -1,7 +1,6 @@
 using System;
 
 using GameDataEditor;
-using static RCDefinitions;
 
 [Serializable]
 public class DailyChallengeLootBoxState {

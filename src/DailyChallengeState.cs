@@ -1,7 +1,6 @@
 using System;
 using GameDataEditor;
 using UnityEngine;
-using static RCDefinitions;
 
 [Serializable]
 public class DailyChallengeState {

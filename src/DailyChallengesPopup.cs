@@ -274,7 +274,7 @@ public class DailyChallengesPopup : CnCView
     playerData.dailyChallengeData.lootBox.claimed = true;
     m_dataController.save();
 
-    KeyValuePair<string, CharmData> charmDataPair = PlayerCharmData.getRandomCharm();
+    GameDataEditor.GDECharmData charmDataPair = PlayerCharmData.getRandomCharm();
     CharmState charmState = playerData.charmData.getCharmState(charmDataPair.Key);
 
     m_lootBoxRewardView.setupCharmReward(charmState);

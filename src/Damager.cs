@@ -48,7 +48,7 @@ public class Damager : MonoBehaviour
         {
             // A damager flagged both GOOD and BAD hits everything; otherwise it hits only hitboxes
             // that share no team flag with it.
-            bool hitOwnTeam = ((int)team & (int)Team.GOOD) > 0 && ((int)team & (int)Team.BAD) > 0;
+            bool hitOwnTeam = ((int)team & (int)Team.PLAYER) > 0 && ((int)team & (int)Team.ENEMY) > 0;
 
             if (hitOwnTeam || (hitBox.team & team) == 0)
             {

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using PlayFab.ClientModels;
-using PlayFab.Internal;
 using UnityEngine;
 using PlayFab;
-using DialogKit;
 
 public class DataController : Controller {
 	//PlayFab

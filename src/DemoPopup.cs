@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using DG.Tweening;
 using TMPro;
-using I2.Loc;
 using UnityEngine.UI;
 
 /// <summary>

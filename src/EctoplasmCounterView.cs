@@ -1,5 +1,4 @@
 using UnityEngine;
-using BayatGames.SaveGameFree;
 using DG.Tweening;
 using System.Collections;
 using System.Collections.Generic;

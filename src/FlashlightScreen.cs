@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
-using Gamelogic.Extensions;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;

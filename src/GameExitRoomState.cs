@@ -4,8 +4,6 @@ using System.Collections;
 using QuickPool;
 using EasyMobile;
 using BlendModes;
-using TreasuresData = GameDataEditor.GDETreasuresData;
-using TreasureData = GameDataEditor.GDETreasureData;
 using System;
 using System.Collections.Generic;
 

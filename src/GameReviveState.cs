@@ -1,5 +1,4 @@
 using EasyMobile;
-using FullSerializer.Internal;
 using UnityEngine;
 
 /// <summary>

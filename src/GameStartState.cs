@@ -3,7 +3,6 @@ using UnityEngine.SceneManagement;
 using System.Collections;
 using System.Collections.Generic;
 using BlendModes;
-using Tooltips;
 
 public class GameStartState : CnCState
 {

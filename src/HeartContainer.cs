@@ -74,13 +74,13 @@ public class HeartContainer : MonoBehaviour
 			RectTransform obj = Instantiate (m_heartPrefab);
 			obj.SetParent (this.transform, false);
 			HeartView view = obj.GetComponent<HeartView> ();
-			view.initialize (i < hearts ? HeartType.HEALTH : HeartType.ARMOR);
+			view.initialize (i < hearts ? HeartType.NORMAL : HeartType.ARMOR);
 
 			// Fills each heart one quarter at a time from the running totals, so partly filled
 			// hearts come last.
 			for (int b = 0; b < 4; b++)
 			{
-				if (view.m_heartType == HeartType.HEALTH && currentHeart < data.currentHealth)
+				if (view.m_heartType == HeartType.NORMAL && currentHeart < data.currentHealth)
 				{
 					currentHeart++;
 					view.incrementHeart ();

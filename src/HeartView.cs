@@ -38,7 +38,7 @@ public class HeartView : MonoBehaviour
 
     public void setAsEmptyHeart()
     {
-        if (m_heartType == HeartType.HEALTH)
+        if (m_heartType == HeartType.NORMAL)
         {
             m_image.sprite = normalHearts[0];
         }
@@ -52,7 +52,7 @@ public class HeartView : MonoBehaviour
     {
         heartIndex += 1;
 
-        if (m_heartType == HeartType.HEALTH)
+        if (m_heartType == HeartType.NORMAL)
         {
             m_image.sprite = normalHearts[heartIndex];
         }

@@ -6,7 +6,6 @@ using SimpleJSON;
 using UnityEngine.Purchasing;
 using GameDataEditor;
 #if UNITY_ANDROID
-using UnityEngine.Purchasing.Security;
 #endif
 
 public class IAPController : CnCController

@@ -3,7 +3,6 @@ using GameDataEditor;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Purchasing;
-using UnityEngine.Purchasing.Extension;
 using EasyMobile;
 using TMPro;
 

@@ -75,7 +75,7 @@ public class MainMenuScreen : CnCView
 	{
 		// Returning from the main menu state restarts on the title view; any other previous state
 		// lands directly on the flashlight screen.
-		if (m_stateController.lastState == StateController.States.MAIN_MENU)
+		if (m_stateController.lastState == StateDefinition.MAIN_MENU)
 		{
 			m_parallaxScroller.normalizedPosition = Vector2.zero;
 			openMainMenu();

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
-using DG.Tweening.Core;
 
 /// <summary>
 /// Swaps room title textures with a wavy fade-out, then a fade-in whose wave force settles back to

@@ -1,5 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
+using GameDataEditor;
 using EasyMobile;
 using UnityEngine.Purchasing;
 using System.Collections;

@@ -7,7 +7,6 @@ using DG.Tweening;
 /// </summary>
 public class SoulPickup : PickupEntity
 {
-    private State m_state;
     private float m_speed;
     private bool m_startMoving;
 

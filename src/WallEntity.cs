@@ -1,5 +1,4 @@
 using UnityEngine;
-using Constants;
 using GameDataEditor;
 using DG.Tweening;
 

@@ -1,0 +1,54 @@
+// Stand-in for UnityEngine.WWW (no network downloads here) and the Android Java bridge (a plain device stand-in).
+using System;
+
+namespace UnityEngine
+{
+    /// <summary>Fails at once with an error, as a device without network would.</summary>
+    public class WWW : IDisposable
+    {
+        public WWW(string url) { this.url = url; }
+
+        public string url { get; private set; }
+        public bool isDone { get { return true; } }
+        public string error { get { return "Cannot resolve destination host"; } }
+        public string text { get { return ""; } }
+        public byte[] bytes { get { return new byte[0]; } }
+        public Texture2D texture { get { return new Texture2D(1, 1); } }
+
+        public void LoadImageIntoTexture(Texture2D texture) { }
+        public void Dispose() { }
+    }
+
+    /// <summary>
+    /// The device's Java side, as far as the game asks it: objects lead to objects, and the secure
+    /// settings answer "android_id" with this device's id (SystemInfo.deviceUniqueIdentifier).
+    /// </summary>
+    public class AndroidJavaObject : IDisposable
+    {
+        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+
+        protected string className { get; private set; }
+
+        public T Call<T>(string methodName, params object[] args) { return answer<T>(methodName, args); }
+        public void Call(string methodName, params object[] args) { }
+        public T Get<T>(string fieldName) { return answer<T>(fieldName, null); }
+        public T GetStatic<T>(string fieldName) { return answer<T>(fieldName, null); }
+        public T CallStatic<T>(string methodName, params object[] args) { return answer<T>(methodName, args); }
+        public void Dispose() { }
+
+        private T answer<T>(string member, object[] args)
+        {
+            if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(className + "." + member);
+            if (typeof(T) == typeof(string) && member == "getString" && args != null && Array.IndexOf(args, "android_id") >= 0)
+            {
+                return (T)(object)SystemInfo.deviceUniqueIdentifier;
+            }
+            return default(T);
+        }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className) { }
+    }
+}
