@@ -61,8 +61,13 @@ namespace UnityEngine
         {
             var m = EngineLoop.findMethod(GetType(), methodName);
             object result = m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
-            return result is IEnumerator e ? StartCoroutine(e) : null;
+            Coroutine co = result is IEnumerator e ? StartCoroutine(e) : null;
+            if (co != null) co.methodName = methodName;
+            return co;
         }
+
+        /// <summary>Stops the coroutines started by that method's name.</summary>
+        public void StopCoroutine(string methodName) { EngineLoop.stopCoroutine(this, methodName); }
 
         public void StopCoroutine(Coroutine routine) { EngineLoop.stopCoroutine(this, routine); }
         public void StopCoroutine(IEnumerator routine) { EngineLoop.stopCoroutine(this, routine); }

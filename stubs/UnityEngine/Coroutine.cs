@@ -15,6 +15,7 @@ namespace UnityEngine
         private object m_wait;
         private float m_waitUntil;
         internal bool finished;
+        internal string methodName;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {

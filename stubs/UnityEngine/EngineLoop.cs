@@ -280,7 +280,7 @@ namespace UnityEngine
 
         internal static void stopCoroutine(MonoBehaviour owner, object routine)
         {
-            foreach (Coroutine co in s_coroutines.Where(c => c.owner == owner && (c == routine || c.root == routine)).ToList()) co.stop();
+            foreach (Coroutine co in s_coroutines.Where(c => c.owner == owner && (c == routine || c.root == routine || c.methodName != null && c.methodName.Equals(routine))).ToList()) co.stop();
         }
 
         internal static void stopAllCoroutines(MonoBehaviour owner)
