@@ -23,6 +23,9 @@ namespace UnityEngine
         /// <summary>Called once a frame after Update, with the scaled and unscaled delta (tweens, service callbacks).</summary>
         public static event Action<float, float> frameUpdate;
 
+        /// <summary>Called by Reset after the scene is cleared (tweens drop theirs).</summary>
+        public static event Action reset;
+
         /// <summary>Set by Application.Quit: the host stops running frames.</summary>
         public static bool quitRequested { get; internal set; }
 
@@ -69,6 +72,7 @@ namespace UnityEngine
             Time.reset();
             quitRequested = false;
             SceneManagement.SceneManager.reset();
+            reset?.Invoke();
         }
 
         private static List<MonoBehaviour> allBehaviours()
