@@ -67,13 +67,13 @@ public class FlashlightSelectState : CnCState
     /// <summary>The room picker sets the starting room, then starts the run itself.</summary>
     private void OnSingleRoom()
     {
-        m_gameController.m_gameMode = GameState.GameMode.SINGLE_ROOM;
+        chooseRun(GameState.GameMode.SINGLE_ROOM);
         m_controller.StartCoroutine(transitionTo(StateDefinition.LEVEL_SELECT, m_flashlightScreen.m_singleRoomButton.transform.position));
     }
 
     private void OnSingleBoss()
     {
-        m_gameController.m_gameMode = GameState.GameMode.SINGLE_BOSS;
+        chooseRun(GameState.GameMode.SINGLE_BOSS);
         m_controller.StartCoroutine(transitionTo(StateDefinition.LEVEL_SELECT, m_flashlightScreen.m_singleBossButton.transform.position));
     }
 
@@ -87,10 +87,17 @@ public class FlashlightSelectState : CnCState
         m_viewController.open<SettingsScreen>(ViewDefinition.SETTINGS);
     }
 
+    /// <summary>A run takes the flashlight chosen on the screen.</summary>
+    private void chooseRun(GameState.GameMode p_mode)
+    {
+        m_gameController.setFlashlight(m_dataController.playerData.currentFlashlight);
+        m_gameController.m_gameMode = p_mode;
+    }
+
     /// <summary>Runs start in the first room; the modes differ in what the rooms hold.</summary>
     private void startRun(GameState.GameMode p_mode, UnityEngine.UI.Button p_button)
     {
-        m_gameController.m_gameMode = p_mode;
+        chooseRun(p_mode);
         m_gameController.m_startingRoomName = GDEItemKeys.Room_HauntedRoom;
         m_controller.StartCoroutine(transitionTo(StateDefinition.GAME_START, p_button.transform.position));
     }
