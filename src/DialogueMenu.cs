@@ -135,7 +135,7 @@ public class DialogueMenu : ViewComponent {
 	/// The dialogueType string must match one of the three literals exactly; any other value opens
 	/// nothing and leaves m_finished false.
 	/// </summary>
-	public void openDialogue(GDEDialogueData p_dialogue, Entity p_character) {
+	public void openDialogue(GDEDialogueData p_dialogue, Entity p_character = null) {
 		m_finished = false;
 		m_dialogue = p_dialogue;
 		m_character = p_character;
