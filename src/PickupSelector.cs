@@ -21,8 +21,6 @@ public class PickupSelector : ISelectable
         set { }
     }
 
-    public float AdjustedSelectionWeight { get; set; }
-
     #endregion
 
     #region Public Methods
@@ -32,7 +30,7 @@ public class PickupSelector : ISelectable
         return getWeight();
     }
 
-    public float getWeight()
+    private float getWeight()
     {
         GameState gameState = gameController != null ? gameController.gameState : null;
         string key = data.Key;
