@@ -12,18 +12,30 @@ using UnityEngine.UI;
 /// end callback fires at the end of whatever animation is then playing, which is why callers check
 /// currentAnimationName inside them.
 ///
-/// The art is missing here, so an animation that is not in the list plays as a single key frame
-/// of DEFAULT_FRAME_TIME that does not loop: its key-frame event reports frame 0 and its end
-/// callbacks fire one tenth of a second later, on a later engine frame, as they would with art.
+/// The art is missing here, so an animation that is not in the list plays as MISSING_ART_FRAMES
+/// key frames of one engine frame each (DEFAULT_FRAME_TIME). That is enough frames for every frame
+/// number the game's code waits for (the revive ends on frame 60, the treasure opens its door on
+/// frame 43, enemies finish dying when they poll frames 9 to 38) and each frame is seen by the code
+/// that polls CurrentFrame once a frame. One started with a callback or a key-frame handler plays
+/// once, since its caller waits for it; one started with Play alone repeats, as idles, runs and
+/// moves do.
 /// </summary>
 [RequireComponent(typeof(SpriteRenderer))]
 public class SpriteAnimation : MonoBehaviour
 {
 	/// <summary>
-	/// Seconds a frame shows when it has no time of its own, and the length of an animation that
-	/// is not in the list: about the frame time of hand-drawn sprite animation.
+	/// Seconds a frame shows when it has no time of its own: one engine frame at 60 frames a second.
 	/// </summary>
-	public const float DEFAULT_FRAME_TIME = 0.1f;
+	public const float DEFAULT_FRAME_TIME = 1f / 60f;
+
+	/// <summary>
+	/// Frames of an animation that is not in the list: one more than the highest frame number the
+	/// game's code looks for (78, in the phantom king's entrance).
+	/// </summary>
+	public const int MISSING_ART_FRAMES = 80;
+
+	private static readonly SpriteAnimationData s_missingArtOnce = missingAnimation(SpriteAnimationLoopMode.NOLOOP);
+	private static readonly SpriteAnimationData s_missingArtLooping = missingAnimation(SpriteAnimationLoopMode.LOOPTOSTART);
 
 	public List<AnimationListItem> animations = new List<AnimationListItem>();
 
@@ -100,7 +112,16 @@ public class SpriteAnimation : MonoBehaviour
 	/// </summary>
 	public void Play(string p_name)
 	{
-		m_current = findAnimation(p_name) ?? missingAnimation(p_name);
+		play(p_name, SpriteAnimationLoopMode.LOOPTOSTART);
+	}
+
+	/// <summary>
+	/// p_missingArtLoopMode is the loop mode of the stand-in for an animation that is not in the
+	/// list.
+	/// </summary>
+	private void play(string p_name, SpriteAnimationLoopMode p_missingArtLoopMode)
+	{
+		m_current = findAnimation(p_name) ?? (p_missingArtLoopMode == SpriteAnimationLoopMode.NOLOOP ? s_missingArtOnce : s_missingArtLooping);
 		m_currentName = p_name ?? "";
 		m_frame = Mathf.Clamp(playFrom, 0, m_current.frames.Count - 1);
 		m_frameTimer = 0f;
@@ -121,7 +142,7 @@ public class SpriteAnimation : MonoBehaviour
 		{
 			m_callbacks.Add(p_callback);
 		}
-		Play(p_name);
+		play(p_name, SpriteAnimationLoopMode.NOLOOP);
 	}
 
 	/// <summary>
@@ -136,7 +157,7 @@ public class SpriteAnimation : MonoBehaviour
 		}
 		cacheKeyFrameAction = p_action;
 		OnKeyFrameEvent += p_action;
-		Play(p_name);
+		play(p_name, SpriteAnimationLoopMode.NOLOOP);
 	}
 
 	public void removeAllCallBacks()
@@ -336,12 +357,14 @@ public class SpriteAnimation : MonoBehaviour
 		return null;
 	}
 
-	private static SpriteAnimationData missingAnimation(string p_name)
+	private static SpriteAnimationData missingAnimation(SpriteAnimationLoopMode p_loopMode)
 	{
 		SpriteAnimationData data = new SpriteAnimationData();
-		data.name = p_name;
-		data.loopMode = SpriteAnimationLoopMode.NOLOOP;
-		data.frames.Add(new SpriteAnimationFrameData { time = DEFAULT_FRAME_TIME, eventEnabled = true });
+		data.loopMode = p_loopMode;
+		for (int i = 0; i < MISSING_ART_FRAMES; i++)
+		{
+			data.frames.Add(new SpriteAnimationFrameData { time = DEFAULT_FRAME_TIME, eventEnabled = true });
+		}
 		return data;
 	}
 	#endregion

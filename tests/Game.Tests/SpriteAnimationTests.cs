@@ -62,21 +62,36 @@ public class SpriteAnimationTests : EngineTest
     }
 
     [Fact]
-    public void AnAnimationWithoutArtStillEndsAndCallsBack()
+    public void AnAnimationWithoutArtPlaysEveryFrameTheGameWaitsFor()
     {
         SpriteAnimation animator = newAnimator();
         bool ended = false;
         List<int> keyFrames = new List<int>();
 
-        animator.PlayWithCallBack("spawn", () => ended = true);
-        animator.PlayWithOnKeyFrameEvent("spawn", frame => keyFrames.Add(frame));
-        Assert.Equal(SpriteAnimation.DEFAULT_FRAME_TIME, animator.GetCurrentAnimationLength());
-        Assert.Equal(1, animator.GetFrameCount());
-        Assert.False(ended);
+        // Waited for: it plays once, reporting each of its frames, then calls back.
+        animator.PlayWithCallBack("revive", () => ended = true);
+        animator.PlayWithOnKeyFrameEvent("revive", frame => keyFrames.Add(frame));
+        float length = SpriteAnimation.MISSING_ART_FRAMES * SpriteAnimation.DEFAULT_FRAME_TIME;
+        Assert.Equal(length, animator.GetCurrentAnimationLength(), 3);
 
-        run(SpriteAnimation.DEFAULT_FRAME_TIME + 0.05f);
+        run(length - 0.1f);
+        Assert.False(ended);
+        run(0.2f);
         Assert.True(ended);
-        Assert.Equal(new[] { 0 }, keyFrames);
+        Assert.Equal(SpriteAnimation.MISSING_ART_FRAMES, keyFrames.Count);
+        Assert.Equal(60, keyFrames[60]);
+        Assert.Equal(SpriteAnimation.MISSING_ART_FRAMES - 1, animator.CurrentFrame);
+
+        // Played alone it repeats, and code polling CurrentFrame sees every frame.
+        animator.Play("move");
+        HashSet<int> seen = new HashSet<int>();
+        for (int i = 0; i < SpriteAnimation.MISSING_ART_FRAMES + 10; i++)
+        {
+            run(SpriteAnimation.DEFAULT_FRAME_TIME);
+            seen.Add(animator.CurrentFrame);
+        }
+        Assert.Equal(SpriteAnimation.MISSING_ART_FRAMES, seen.Count);
+        Assert.InRange(animator.CurrentFrame, 5, 15);
     }
 
     [Fact]
