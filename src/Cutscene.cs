@@ -44,6 +44,7 @@ public class Cutscene : ViewComponent {
     bool m_finishedDialogue;
     bool m_pauseBetweenParagraphs;
     bool m_pauseBeforeExit;
+    bool m_keepPreviousText;
     float m_pauseTimer;
     float m_currentPrintDelay;
 
@@ -94,8 +95,9 @@ public class Cutscene : ViewComponent {
     /// A negative print delay is passed straight to TypeText. Both pause flags are kept for the
     /// whole dialogue and read by updateDialogue.
     /// </summary>
-    public void startTypingDialogue (GameDataEditor.GDEDialogueData p_dialogue, float p_printDelay = -1f, bool p_pauseBetweenParagraphs = true, bool p_pauseBeforeExit = true) {
+    public void startTypingDialogue (GameDataEditor.GDEDialogueData p_dialogue, float p_printDelay = -1f, bool p_pauseBetweenParagraphs = true, bool p_pauseBeforeExit = true, bool keepPreviousText = false) {
         m_finishedDialogue = false;
+        m_keepPreviousText = keepPreviousText;
         m_currentDialogue = p_dialogue;
         m_pauseTimer = 0f;
         m_pauseBetweenParagraphs = p_pauseBetweenParagraphs;
@@ -261,7 +263,9 @@ public class Cutscene : ViewComponent {
         m_currentParagraphs = paragraphs.ToArray ();
         // Reset paragraphs
         m_dialogueLabel.m_textMeshPro.pageToDisplay = 1;
-        m_dialogueLabel.TypeText (m_currentParagraphs[m_currentParagraph], m_currentPrintDelay);
+        // Kept text stays on the label, and the first paragraph is typed on after it.
+        string previousText = m_keepPreviousText ? m_dialogueLabel.m_textMeshPro.text : string.Empty;
+        m_dialogueLabel.TypeText (previousText + m_currentParagraphs[m_currentParagraph], m_currentPrintDelay, previousText.Length);
     }
 
     void unloadScenes () {

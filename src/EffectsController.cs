@@ -70,12 +70,12 @@ public class EffectsController : CnCController {
 
 	}
 
-	public void ScreenTremble(int p_maxPixelDisplacement, float p_timeUntilDecay)
+	public void ScreenTremble(int p_maxPixelDisplacement = 2, float p_timeUntilDecay = 1f)
 	{
 		m_gameScreen.tremble (p_maxPixelDisplacement,p_timeUntilDecay);
 	}
 
-	public void ScreenShake(float p_force) {
+	public void ScreenShake(float p_force = 1f) {
 		p_force *= screenShakeMultiplier;
 		m_gameScreen.shake (p_force);
 

@@ -113,7 +113,7 @@ public class MainMenuScreen : CnCView
 		if (m_mainMenuOpen && !m_quitGamePrompt && backButtonPressed)
 		{
 			m_quitGamePrompt = m_viewController.open<GenericPopupChoice>(ViewDefinition.GENERIC_POPUP_CHOICE);
-			m_quitGamePrompt.setPopupInfo("QUIT GAME?", "WOULD YOU LIKE TO QUIT CANDIES 'N CURSES?", isModal: false);
+			m_quitGamePrompt.setPopupInfo("QUIT GAME?", "WOULD YOU LIKE TO QUIT CANDIES 'N CURSES?", false);
 			m_quitGamePrompt.continueAction += m_controller.quitGame;
 		}
 		// Pressing N shows a sample challenge notification.

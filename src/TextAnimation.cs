@@ -34,14 +34,17 @@ public class TextAnimation : MonoBehaviour
 		get { return m_typing; }
 	}
 
-	public void TypeText(string p_text, float p_printDelay = -1f)
+	/// <summary>
+	/// Types the text out; the first p_shownCharacters of it show at once.
+	/// </summary>
+	public void TypeText(string p_text, float p_printDelay = -1f, int p_shownCharacters = 0)
 	{
 		setContent(p_text);
 		m_printDelay = p_printDelay >= 0f ? p_printDelay : DEFAULT_PRINT_DELAY;
 		m_timer = 0f;
-		m_visibleCharacters = 0;
-		m_typing = m_characterCount > 0;
-		m_textMeshPro.maxVisibleCharacters = m_typing ? 0 : m_characterCount;
+		m_visibleCharacters = Mathf.Min(p_shownCharacters, m_characterCount);
+		m_typing = m_visibleCharacters < m_characterCount;
+		m_textMeshPro.maxVisibleCharacters = m_visibleCharacters;
 	}
 
 	/// <summary>

@@ -120,6 +120,7 @@ namespace UnityEngine
 
         public Texture2D texture { get { return m_texture ?? (m_texture = new Texture2D(1, 1)); } }
         public Rect rect { get { return new Rect(0, 0, texture.width, texture.height); } }
+        public Rect textureRect { get { return rect; } }
         public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(texture.width / pixelsPerUnit, texture.height / pixelsPerUnit, 0)); } }
         public float pixelsPerUnit { get; private set; } = 100f;
         public Vector2 pivot { get; private set; }
@@ -145,6 +146,8 @@ namespace UnityEngine
 
         public Shader shader { get; set; }
         public Color color { get; set; } = Color.white;
+        public Vector2 mainTextureOffset { get; set; }
+        public Vector2 mainTextureScale { get; set; } = Vector2.one;
 
         public void SetFloat(string name, float value) { m_values[name] = value; }
         public float GetFloat(string name) { return m_values.TryGetValue(name, out object v) ? (float)v : 0f; }
@@ -299,10 +302,16 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
+        public struct MinMaxGradient
+        {
+            public Color color { get; set; }
+            public static implicit operator MinMaxGradient(Color c) { return new MinMaxGradient { color = c }; }
+        }
+
         public struct MainModule
         {
             internal ParticleSystem m_system;
-            public Color startColor { get { return m_system.m_startColor; } set { m_system.m_startColor = value; } }
+            public MinMaxGradient startColor { get { return m_system.m_startColor; } set { m_system.m_startColor = value.color; } }
             public bool loop { get { return m_system.m_loop; } set { m_system.m_loop = value; } }
             public float duration { get { return m_system.m_duration; } set { m_system.m_duration = value; } }
         }
