@@ -264,7 +264,7 @@ public class Cutscene : ViewComponent {
         // Reset paragraphs
         m_dialogueLabel.m_textMeshPro.pageToDisplay = 1;
         // Kept text stays on the label, and the first paragraph is typed on after it.
-        string previousText = m_keepPreviousText ? m_dialogueLabel.m_textMeshPro.text : string.Empty;
+        string previousText = m_keepPreviousText && m_dialogueLabel.m_textMeshPro.text.Length > 0 ? m_dialogueLabel.m_textMeshPro.text + "\n" : string.Empty;
         m_dialogueLabel.TypeText (previousText + m_currentParagraphs[m_currentParagraph], m_currentPrintDelay, previousText.Length);
     }
 
