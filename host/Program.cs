@@ -83,7 +83,7 @@ public static class Program
                 step();
                 return true;
             case "show":
-                show();
+                show(parts.Length > 1 ? parts[1] : "");
                 return true;
             case "state":
                 Console.WriteLine("state: " + s_states.currentState);
@@ -160,17 +160,23 @@ public static class Program
         return path;
     }
 
-    /// <summary>Prints each open view, then under it each label's text and each button and toggle, by path.</summary>
-    private static void show()
+    /// <summary>
+    /// Prints each open view, then under it each label's text, each picture, button, toggle and input
+    /// field, by path; with a path, only what is under it.
+    /// </summary>
+    private static void show(string under)
     {
         foreach (View v in views())
         {
+            if (!(v.name + "/").StartsWith(under.Split('/')[0] + "/")) continue;
             Console.WriteLine("[" + v.name + "]");
             foreach (Component c in v.GetComponentsInChildren<Component>())
             {
+                if (!(pathOf(c.transform) + "/").StartsWith(under + (under.Contains("/") ? "" : "/")) && under.Length > 0) continue;
                 string what = null;
                 if (c is TMP_Text tmp && tmp.text.Length > 0) what = "\"" + tmp.text.Replace("\n", "\\n") + "\"";
                 else if (c is Text text && text.text.Length > 0) what = "\"" + text.text.Replace("\n", "\\n") + "\"";
+                else if (c is Image img && img.sprite != null) what = "(picture " + img.sprite.name + ")";
                 else if (c is Button b) what = b.IsInteractable() ? "(button)" : "(button, not interactable)";
                 else if (c is Toggle tg) what = tg.isOn ? "(toggle, on)" : "(toggle, off)";
                 else if (c is TMP_InputField f) what = "(input) \"" + f.text + "\"";
