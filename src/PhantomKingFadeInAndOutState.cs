@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DG.Tweening;
 using UnityEngine;
 
 /// <summary>
@@ -32,7 +31,7 @@ public class PhantomKingFadeInAndOutState : PhantomKingBossState
         m_king.damager.active = false;
         m_king.m_aura.gameObject.SetActive(false);
         m_king.m_eyes.gameObject.SetActive(false);
-        m_king.spriteRenderer.DOFade(0f, FADE_DURATION);
+        m_king.fadeOut(FADE_DURATION);
     }
 
     public override void update(float p_delta)
@@ -50,7 +49,7 @@ public class PhantomKingFadeInAndOutState : PhantomKingBossState
 
             m_king.position = getNextPosition();
             AudioController.Play("PhantomKing-Spawn");
-            m_king.spriteRenderer.DOFade(1f, FADE_DURATION);
+            m_king.fadeIn(FADE_DURATION);
             m_king.m_eyes.gameObject.SetActive(true);
             m_king.animator.Play("idle");
             return;
