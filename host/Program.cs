@@ -43,7 +43,7 @@ public static class Program
             }
             catch (Exception e)
             {
-                Console.WriteLine("error: " + e.Message);
+                Console.WriteLine("error: " + e);
             }
         }
         EngineLoop.Quit();
@@ -180,6 +180,7 @@ public static class Program
                 else if (c is Button b) what = b.IsInteractable() ? "(button)" : "(button, not interactable)";
                 else if (c is Toggle tg) what = tg.isOn ? "(toggle, on)" : "(toggle, off)";
                 else if (c is TMP_InputField f) what = "(input) \"" + f.text + "\"";
+                else if (c is IPointerClickHandler) what = "(" + c.GetType().Name + ")";
                 if (what != null) Console.WriteLine("  " + pathOf(c.transform) + ": " + what);
             }
         }
