@@ -168,11 +168,11 @@ public static class Program
     {
         foreach (View v in views())
         {
-            if (!(v.name + "/").StartsWith(under.Split('/')[0] + "/")) continue;
+            if (under.Length > 0 && v.name != under.Split('/')[0]) continue;
             Console.WriteLine("[" + v.name + "]");
             foreach (Component c in v.GetComponentsInChildren<Component>())
             {
-                if (!(pathOf(c.transform) + "/").StartsWith(under + (under.Contains("/") ? "" : "/")) && under.Length > 0) continue;
+                if (under.Contains("/") && !("/" + pathOf(c.transform) + "/").Contains("/" + under.Split(new[] { '/' }, 2)[1] + "/")) continue;
                 string what = null;
                 if (c is TMP_Text tmp && tmp.text.Length > 0) what = "\"" + tmp.text.Replace("\n", "\\n") + "\"";
                 else if (c is Text text && text.text.Length > 0) what = "\"" + text.text.Replace("\n", "\\n") + "\"";
