@@ -38,21 +38,6 @@ public class BubbleGumShield : Entity
 		m_animator.PlayWithCallBack("pop", destroy);
 	}
 
-	public void setToDefaultLayer()
-	{
-		sortingLayer = "Default";
-	}
-
-	public void setToForeground()
-	{
-		sortingLayer = "UI";
-	}
-
-	public void setToMidground()
-	{
-		sortingLayer = "Default-Midground";
-	}
-
 	protected override void createShadow()
 	{
 		// The bubble floats around the player and casts no shadow of its own.

@@ -159,6 +159,24 @@ public class Entity : MonoBehaviour
         set { m_renderer.sortingLayerName = value; }
     }
 
+    /// <summary>
+    /// The sorting layers that what follows the player (familiars, the bubble shield) moves between.
+    /// </summary>
+    public void setToDefaultLayer()
+    {
+        sortingLayer = "Default";
+    }
+
+    public void setToForeground()
+    {
+        sortingLayer = "UI";
+    }
+
+    public void setToMidground()
+    {
+        sortingLayer = "Default-Midground";
+    }
+
     public SpriteMaskInteraction maskInteraction
     {
         get { return m_renderer.maskInteraction; }

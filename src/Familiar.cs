@@ -112,19 +112,4 @@ public class Familiar : Entity
 
 		return enemies[UnityEngine.Random.Range(0, enemies.Count)];
 	}
-
-	public void setToDefaultLayer()
-	{
-		sortingLayer = "Default";
-	}
-
-	public void setToForeground()
-	{
-		sortingLayer = "UI";
-	}
-
-	public void setToMidground()
-	{
-		sortingLayer = "Default-Midground";
-	}
 }
