@@ -43,7 +43,7 @@ public static class Program
             }
             catch (Exception e)
             {
-                Console.WriteLine("error: " + e.Message);
+                Console.WriteLine("error: " + e);
             }
         }
         EngineLoop.Quit();
@@ -168,11 +168,11 @@ public static class Program
     {
         foreach (View v in views())
         {
-            if (!(v.name + "/").StartsWith(under.Split('/')[0] + "/")) continue;
+            if (under.Length > 0 && v.name != under.Split('/')[0]) continue;
             Console.WriteLine("[" + v.name + "]");
             foreach (Component c in v.GetComponentsInChildren<Component>())
             {
-                if (!(pathOf(c.transform) + "/").StartsWith(under + (under.Contains("/") ? "" : "/")) && under.Length > 0) continue;
+                if (under.Contains("/") && !("/" + pathOf(c.transform) + "/").Contains("/" + under.Split(new[] { '/' }, 2)[1] + "/")) continue;
                 string what = null;
                 if (c is TMP_Text tmp && tmp.text.Length > 0) what = "\"" + tmp.text.Replace("\n", "\\n") + "\"";
                 else if (c is Text text && text.text.Length > 0) what = "\"" + text.text.Replace("\n", "\\n") + "\"";
@@ -180,6 +180,7 @@ public static class Program
                 else if (c is Button b) what = b.IsInteractable() ? "(button)" : "(button, not interactable)";
                 else if (c is Toggle tg) what = tg.isOn ? "(toggle, on)" : "(toggle, off)";
                 else if (c is TMP_InputField f) what = "(input) \"" + f.text + "\"";
+                else if (c is IPointerClickHandler) what = "(" + c.GetType().Name + ")";
                 if (what != null) Console.WriteLine("  " + pathOf(c.transform) + ": " + what);
             }
         }
