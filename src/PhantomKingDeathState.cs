@@ -29,8 +29,8 @@ public class PhantomKingDeathState : PhantomKingBossState
         m_king.m_aura.gameObject.SetActive(false);
         m_king.m_eyes.gameObject.SetActive(false);
 
-        // His candy goes with him.
-        ((NormalRoom)m_gameController.currentRoom).destroyAllSpawnedEntities();
+        // His candy goes with him; the souls he dropped stay to be picked up.
+        ((NormalRoom)m_gameController.currentRoom).destroyAllExceptPickups();
 
         m_king.animator.PlayWithCallBack("death", () =>
         {
