@@ -25,11 +25,7 @@ public static class Program
             if (args[i] == "--data") data = args[i + 1];
             else if (args[i] == "--platform") Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), args[i + 1]);
         }
-        Application.persistentDataPath = Path.GetFullPath(data);
-        Console.WriteLine("data folder: " + Application.persistentDataPath + ", platform: " + Application.platform);
-
-        s_states = ApplicationController.Instance.getController<StateController>();
-        step();
+        start(data);
 
         string line;
         while (!EngineLoop.quitRequested && (line = Console.ReadLine()) != null)
@@ -49,6 +45,17 @@ public static class Program
         EngineLoop.Quit();
         Console.WriteLine("bye");
         return 0;
+    }
+
+    /// <summary>Starts the program on the device whose data folder is given: the first scene's object, one frame.</summary>
+    private static void start(string data)
+    {
+        Application.persistentDataPath = Path.GetFullPath(data);
+        Console.WriteLine("data folder: " + Application.persistentDataPath + ", platform: " + Application.platform);
+
+        s_states = ApplicationController.Instance.getController<StateController>();
+        s_lastState = null;
+        step();
     }
 
     private static bool command(string line)
@@ -85,13 +92,19 @@ public static class Program
             case "show":
                 show(parts.Length > 1 ? parts[1] : "");
                 return true;
+            case "restart":
+                // The program closed and opened again, on this device or on another device's data folder.
+                EngineLoop.Quit();
+                EngineLoop.Reset();
+                start(parts.Length > 1 ? parts[1] : Application.persistentDataPath);
+                return true;
             case "state":
                 Console.WriteLine("state: " + s_states.currentState);
                 return true;
             case "quit":
                 return false;
             default:
-                throw new InvalidOperationException("unknown command: " + parts[0] + " (wait, click, type, key, drag, show, state, quit)");
+                throw new InvalidOperationException("unknown command: " + parts[0] + " (wait, click, type, key, drag, show, state, restart, quit)");
         }
     }
 

@@ -35,6 +35,16 @@ namespace PlayFab
         private static Account s_session;
         private static long s_nextId = 1;
 
+        static PlayFabServer()
+        {
+            // The program's end (the engine reset) ends the client's session and drops its answers in flight.
+            EngineLoop.reset += () =>
+            {
+                s_session = null;
+                CallbackQueue.clear();
+            };
+        }
+
         /// <summary>Forgets every account, logs the client out and drops the answers not yet delivered (for tests).</summary>
         public static void Reset()
         {
