@@ -1,27 +1,67 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using GameDataEditor;
 using UnityEngine;
 using Xunit;
 
-public class LoginBonusTests
+public class LoginBonusTests : MenuTest
 {
     [Fact]
-    public void TheRewardsAndTheirClaimsSurviveASave()
+    public void TheDaysRewardIsOfferedOnceAndCollectingItPaysItAndMovesOn()
     {
-        LoginBonusData data = new LoginBonusData();
-        string[] ids = { "lowReward", "mediumReward", "highReward" };
-        foreach (string id in ids)
+        start(returningPlayer());
+        LoginBonusPopup popup = view<LoginBonusPopup>(ViewDefinition.LOGIN_BONUS_POPUP);
+        List<LoginBonusRewardState> rewards = player.loginBonusData.loginRewards;
+        Assert.Equal(new[] { "LOW", "MEDIUM", "HIGH" }, rewards.Select(x => new GDELoginBonusRewardData(x.id).tier));
+        int souls = player.souls + new GDELoginBonusRewardData(rewards[0].id).soulReward;
+
+        run(1f);
+        popup.m_collectButton.onClick.Invoke();
+        run(1f);
+
+        Assert.Equal(souls, player.souls);
+        Assert.Null(view<LoginBonusPopup>(ViewDefinition.LOGIN_BONUS_POPUP));
+        Assert.Equal((1, DateTime.Today.Ticks), (saved().loginBonusData.rewardBonusIndex, saved().loginBonusData.lastRewardClaimTime));
+
+        // The program started again the same day: nothing is offered.
+        EngineLoop.Reset();
+        start(null);
+        Assert.Equal(souls, player.souls);
+        Assert.Null(view<LoginBonusPopup>(ViewDefinition.LOGIN_BONUS_POPUP));
+    }
+
+    [Fact]
+    public void ADayAfterTheLastClaimTheNextRewardIsOfferedAndTheThirdIsACharm()
+    {
+        PlayerData save = returningPlayer();
+        save.loginBonusData.loginRewards = new List<LoginBonusRewardState>
         {
-            data.loginRewards.Add(new LoginBonusRewardState { id = id });
-        }
-        data.loginRewards[0].claimed = true;
-        data.rewardBonusIndex = 1;
-        data.lastRewardClaimTime = DateTime.Today.Ticks;
+            new LoginBonusRewardState { id = "soulReward1", claimed = true },
+            new LoginBonusRewardState { id = "ectoplasmReward1", claimed = true },
+            new LoginBonusRewardState { id = "charmReward1" }
+        };
+        save.loginBonusData.rewardBonusIndex = 2;
+        save.loginBonusData.lastRewardClaimTime = DateTime.Today.AddDays(-1).Ticks;
+        start(save);
+        LoginBonusPopup popup = view<LoginBonusPopup>(ViewDefinition.LOGIN_BONUS_POPUP);
 
-        LoginBonusData loaded = JsonUtility.FromJson<LoginBonusData>(JsonUtility.ToJson(data));
+        run(1f);
+        popup.m_collectButton.onClick.Invoke();
+        click(popup.m_lootBoxRewardView, "m_openButton");
+        run(2.5f);
+        click(popup.m_lootBoxRewardView, "m_collectButton");
+        run(1f);
 
-        Assert.Equal(ids, loaded.loginRewards.ConvertAll(x => x.id).ToArray());
-        Assert.Equal(new[] { true, false, false }, loaded.loginRewards.ConvertAll(x => x.claimed).ToArray());
-        Assert.Equal(1, loaded.rewardBonusIndex);
-        Assert.Equal(DateTime.Today.Ticks, loaded.lastRewardClaimTime);
+        Assert.True(popup.m_lootBoxRewardView.m_charmRewardPopup.m_charmView.charmState.purchased);
+        Assert.Null(view<LoginBonusPopup>(ViewDefinition.LOGIN_BONUS_POPUP));
+        Assert.Equal(0, player.loginBonusData.rewardBonusIndex);
+
+        LoginBonusController controller = m_app.getController<LoginBonusController>();
+        controller.checkForLoginRewards();
+        Assert.False(controller.showLoginRewards);
+        player.loginBonusData.lastRewardClaimTime = DateTime.Today.AddDays(-1).Ticks;
+        controller.checkForLoginRewards();
+        Assert.True(controller.showLoginRewards);
     }
 }
