@@ -79,7 +79,7 @@ public static class Program
                 Input.ReleaseAll();
                 return true;
             case "drag":
-                drag(find(parts[1]), find(parts[2]));
+                drag(find(parts[1]), parts[2]);
                 step();
                 return true;
             case "show":
@@ -111,12 +111,16 @@ public static class Program
         return new PointerEventData(EventSystem.current) { position = p, pressPosition = p, pointerPress = at };
     }
 
-    /// <summary>A drag as a finger does it: begin on one object, drag and drop onto the other, end.</summary>
-    private static void drag(GameObject from, GameObject to)
+    /// <summary>
+    /// A drag as a finger does it: begin on one object, drag and drop onto the other (found once the
+    /// drag has begun, as a drop target may show only then), end.
+    /// </summary>
+    private static void drag(GameObject from, string toPath)
     {
         PointerEventData e = pointer(from);
         e.pointerDrag = from;
         foreach (IBeginDragHandler h in from.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(e);
+        GameObject to = find(toPath);
         e.position = to.transform.position;
         e.pointerCurrentRaycast = new RaycastResult { gameObject = to };
         e.pointerEnter = to;
@@ -127,27 +131,32 @@ public static class Program
 
     // ---- The views and their paths ---------------------------------------------------------
 
-    private static IEnumerable<View> views()
+    /// <summary>The open views, then the first scene's own screen objects (the dialogue menu).</summary>
+    private static IEnumerable<Component> views()
     {
-        return ApplicationController.Instance.getController<ViewController>().openViews.Where(v => v.gameObject.activeInHierarchy);
+        IEnumerable<Component> open = ApplicationController.Instance.getController<ViewController>().openViews.Where(v => v.gameObject.activeInHierarchy);
+        return open.Concat(UnityEngine.Object.FindObjectsOfType<ViewComponent>().Where(c => c.transform.parent == null));
     }
 
     /// <summary>
     /// An active object by its path of names from a view ("MAIN_MENU/m_playButton"); names between
     /// the view and the last part may be left out when the path is still unique enough to find.
+    /// PATH#N is the N-th (from 0) of the objects at that path, in the order show lists them.
     /// </summary>
     private static GameObject find(string path)
     {
+        int index = 0, mark = path.LastIndexOf('#');
+        if (mark > 0 && int.TryParse(path.Substring(mark + 1), out index)) path = path.Substring(0, mark);
         string[] parts = path.Split(new[] { '/' }, 2);
-        foreach (View v in views())
+        foreach (Component v in views())
         {
             if (v.name != parts[0]) continue;
             if (parts.Length == 1) return v.gameObject;
             Transform exact = v.transform.Find(parts[1]);
-            if (exact != null && exact.gameObject.activeInHierarchy) return exact.gameObject;
+            if (index == 0 && exact != null && exact.gameObject.activeInHierarchy) return exact.gameObject;
             foreach (Transform t in v.GetComponentsInChildren<Transform>())
             {
-                if (("/" + pathOf(t)).EndsWith("/" + parts[1])) return t.gameObject;
+                if (("/" + pathOf(t)).EndsWith("/" + parts[1]) && index-- == 0) return t.gameObject;
             }
         }
         throw new InvalidOperationException("nothing active at " + path);
@@ -162,17 +171,18 @@ public static class Program
 
     /// <summary>
     /// Prints each open view, then under it each label's text, each picture, button, toggle and input
-    /// field, by path; with a path, only what is under it.
+    /// field, by path; with a path, only what is under it. What a canvas group fades out is not seen.
     /// </summary>
     private static void show(string under)
     {
-        foreach (View v in views())
+        foreach (Component v in views())
         {
             if (under.Length > 0 && v.name != under.Split('/')[0]) continue;
-            Console.WriteLine("[" + v.name + "]");
+            List<string> lines = new List<string>();
             foreach (Component c in v.GetComponentsInChildren<Component>())
             {
                 if (under.Contains("/") && !("/" + pathOf(c.transform) + "/").Contains("/" + under.Split(new[] { '/' }, 2)[1] + "/")) continue;
+                if (hidden(c.transform)) continue;
                 string what = null;
                 if (c is TMP_Text tmp && tmp.text.Length > 0) what = "\"" + tmp.text.Replace("\n", "\\n") + "\"";
                 else if (c is Text text && text.text.Length > 0) what = "\"" + text.text.Replace("\n", "\\n") + "\"";
@@ -181,8 +191,22 @@ public static class Program
                 else if (c is Toggle tg) what = tg.isOn ? "(toggle, on)" : "(toggle, off)";
                 else if (c is TMP_InputField f) what = "(input) \"" + f.text + "\"";
                 else if (c is IPointerClickHandler) what = "(" + c.GetType().Name + ")";
-                if (what != null) Console.WriteLine("  " + pathOf(c.transform) + ": " + what);
+                if (what != null) lines.Add("  " + pathOf(c.transform) + ": " + what);
             }
+            // A scene object (the dialogue menu) is listed only while it shows something.
+            if (!(v is View) && lines.Count == 0) continue;
+            Console.WriteLine("[" + v.name + "]");
+            foreach (string line in lines) Console.WriteLine(line);
         }
+    }
+
+    private static bool hidden(Transform t)
+    {
+        for (; t != null; t = t.parent)
+        {
+            CanvasGroup group = t.GetComponent<CanvasGroup>();
+            if (group != null && group.alpha <= 0f) return true;
+        }
+        return false;
     }
 }
