@@ -22,6 +22,25 @@ namespace UnityEngine
     {
         private static readonly Dictionary<string, GameObject> s_prefabs = new Dictionary<string, GameObject>();
 
+        // Prefabs a test gave (scene content with no prefab file here), kept until EngineLoop.Reset.
+        private static readonly Dictionary<string, GameObject> s_given = new Dictionary<string, GameObject>();
+
+        static Resources()
+        {
+            EngineLoop.reset += s_given.Clear;
+        }
+
+        /// <summary>
+        /// For tests: the object a test built stands for the prefab at the path (scene content that has no
+        /// prefab file here, such as a room or a character). It becomes a prefab asset, out of the scene;
+        /// Load gives it until EngineLoop.Reset.
+        /// </summary>
+        public static void addPrefab(string path, GameObject prefab)
+        {
+            Serialization.makeAssetTree(prefab);
+            s_given[path] = prefab;
+        }
+
         /// <summary>The Resources folder: the game's src/Resources, copied beside the program.</summary>
         public static string rootPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 
@@ -34,6 +53,7 @@ namespace UnityEngine
             string file = Path.Combine(rootPath, path);
             if (type == typeof(GameObject) || type == typeof(Object) && File.Exists(file + ".json"))
             {
+                if (s_given.TryGetValue(path, out GameObject given)) return given;
                 if (s_prefabs.TryGetValue(path, out GameObject cached)) return cached;
                 if (!File.Exists(file + ".json")) return null;
                 GameObject prefab = Serialization.loadPrefab(file + ".json", Path.GetFileName(path));
