@@ -51,7 +51,8 @@ public abstract class RunTest : EngineTest
         pools = new GameObject("Pools").AddComponent<PoolsManager>();
         Player character = prefab<Player>("Prefabs/Entities/Characters/Player", typeof(Health), typeof(BoxCollider2D), typeof(PlatformerPro.Character),
             typeof(PlatformerPro.GroundMovement_Digital), typeof(PlatformerPro.GroundMovement_Physics), typeof(PlatformerPro.AirMovement_Digital),
-            typeof(PlatformerPro.AutoMoveInputController));
+            typeof(PlatformerPro.AutoMoveInputController), typeof(HitBox));
+        character.GetComponent<HitBox>().team = Team.PLAYER;
         pools.pools.Add(new Pool { prefab = character.m_floorEffectParticlePrefab.gameObject });
 
         Damager beam = prefab<RegularFlashlight>("Prefabs/Flashlights/" + save.currentFlashlight, typeof(SpriteAnimation), typeof(Damager)).GetComponent<Damager>();
@@ -65,8 +66,10 @@ public abstract class RunTest : EngineTest
         pooled<HeartPickup>("Prefabs/Entities/Pickups/" + GDEItemKeys.Pickup_heart, PICKUP);
         pooled<SoulHeartPickup>("Prefabs/Entities/Pickups/" + GDEItemKeys.Pickup_soulHeart, PICKUP);
         pooled<EctoplasmPickup>("Prefabs/Entities/Pickups/" + GDEItemKeys.Pickup_ectoplasm, PICKUP);
-        pooled<EnemyEntity>("Prefabs/Entities/Enemies/ghost", typeof(Health), typeof(HitBox), typeof(BoxCollider2D), typeof(Damager))
-            .GetComponent<Health>().maxHealth = 1;
+        EnemyEntity ghost = pooled<EnemyEntity>("Prefabs/Entities/Enemies/ghost", typeof(Health), typeof(HitBox), typeof(BoxCollider2D), typeof(Damager));
+        ghost.GetComponent<Health>().maxHealth = 1;
+        ghost.GetComponent<HitBox>().team = Team.ENEMY;
+        ghost.GetComponent<Damager>().team = Team.ENEMY;
 
         Resources.addPrefab("Prefabs/Entrances/Entrance_" + p_room, new GameObject("Entrance"));
         Room room;
