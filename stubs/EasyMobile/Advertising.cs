@@ -1,5 +1,6 @@
-// Stand-in for EasyMobile's Advertising, AdLocation and AdPlacement: an ad is always ready and completes as soon as it is shown.
+// Stand-in for EasyMobile's Advertising, AdLocation and AdPlacement: an ad is always ready and completes on the frame after it is shown.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace EasyMobile
@@ -28,11 +29,24 @@ namespace EasyMobile
 
     /// <summary>
     /// No ad network runs here: the ad shown is no network's (None), at the default placement, and
-    /// it is watched to the end at once, so a rewarded ad is never skipped.
+    /// it is watched to the end by the next frame (as an ad covers the game and ends later), so a
+    /// rewarded ad is never skipped.
     /// </summary>
     public static class Advertising
     {
         private static ConsentStatus s_dataPrivacyConsent = ConsentStatus.Unknown;
+        private static readonly List<Action> s_shown = new List<Action>();
+
+        static Advertising()
+        {
+            EngineLoop.frameUpdate += (scaled, unscaled) =>
+            {
+                List<Action> ended = new List<Action>(s_shown);
+                s_shown.Clear();
+                foreach (Action end in ended) end();
+            };
+            EngineLoop.reset += s_shown.Clear;
+        }
 
         public static event Action<InterstitialAdNetwork, AdPlacement> InterstitialAdCompleted;
         public static event Action<RewardedAdNetwork, AdPlacement> RewardedAdCompleted;
@@ -56,13 +70,13 @@ namespace EasyMobile
         public static void ShowInterstitialAd()
         {
             Debug.Log("Advertising: an interstitial ad was shown");
-            InterstitialAdCompleted?.Invoke(InterstitialAdNetwork.None, AdPlacement.Default);
+            s_shown.Add(() => InterstitialAdCompleted?.Invoke(InterstitialAdNetwork.None, AdPlacement.Default));
         }
 
         public static void ShowRewardedAd()
         {
             Debug.Log("Advertising: a rewarded ad was shown and watched to the end");
-            RewardedAdCompleted?.Invoke(RewardedAdNetwork.None, AdPlacement.Default);
+            s_shown.Add(() => RewardedAdCompleted?.Invoke(RewardedAdNetwork.None, AdPlacement.Default));
         }
     }
 }

@@ -39,8 +39,8 @@ public abstract class RunTest : EngineTest
     protected Player player { get { return game.player; } }
     protected GameHud hud { get { return views.getView<GameHud>(ViewDefinition.GAME_HUD); } }
 
-    /// <summary>Starts the game for a returning player and builds the Game scene's content for the room.</summary>
-    protected void startGame(string p_room = "HauntedRoom")
+    /// <summary>Starts the game for a returning player and builds the Game scene's content for the rooms.</summary>
+    protected void startGame(params string[] p_rooms)
     {
         app = startGame(returningPlayer());
         game = app.getController<GameController>();
@@ -70,31 +70,38 @@ public abstract class RunTest : EngineTest
         ghost.GetComponent<Health>().maxHealth = 1;
         ghost.GetComponent<HitBox>().team = Team.ENEMY;
         ghost.GetComponent<Damager>().team = Team.ENEMY;
+        pooled<Bunber>("Bunber");
+        pooled<Olly>("Olly");
+        pooled<Paige>("Paige");
+        pooled<Hector>("Hector");
 
-        Resources.addPrefab("Prefabs/Entrances/Entrance_" + p_room, new GameObject("Entrance"));
-        Room room;
-        if (p_room == GDEItemKeys.Room_TreasureRoom)
+        foreach (string name in p_rooms.Length > 0 ? p_rooms : new[] { GDEItemKeys.Room_HauntedRoom })
         {
-            TreasureRoom treasureRoom = build<TreasureRoom>(p_room);
-            for (int i = 0; i < GameController.TREASURES_PER_ROOM; i++)
+            Resources.addPrefab("Prefabs/Entrances/Entrance_" + name, new GameObject("Entrance"));
+            Room room;
+            if (name == GDEItemKeys.Room_TreasureRoom)
             {
-                TreasurePedastal pedastal = build<TreasurePedastal>("Pedastal", typeof(SpriteAnimation));
-                pedastal.transform.SetParent(treasureRoom.transform, false);
-                treasureRoom.m_treasurePedastals.Add(pedastal);
+                TreasureRoom treasureRoom = build<TreasureRoom>(name);
+                for (int i = 0; i < GameController.TREASURES_PER_ROOM; i++)
+                {
+                    TreasurePedastal pedastal = build<TreasurePedastal>("Pedastal", typeof(SpriteAnimation));
+                    pedastal.transform.SetParent(treasureRoom.transform, false);
+                    treasureRoom.m_treasurePedastals.Add(pedastal);
+                }
+                room = treasureRoom;
             }
-            room = treasureRoom;
+            else
+            {
+                NormalRoom normalRoom = build<NormalRoom>(name);
+                Wave wave = build<Wave>("Wave");
+                wave.transform.SetParent(normalRoom.transform, false);
+                normalRoom.m_waves.Add(wave);
+                normalRoom.m_destroyAmountUntilBossArrives = 40;
+                room = normalRoom;
+            }
+            room.m_ceiling = null;
+            Resources.addPrefab("Prefabs/Rooms/" + name, room.gameObject);
         }
-        else
-        {
-            NormalRoom normalRoom = build<NormalRoom>(p_room);
-            Wave wave = build<Wave>("Wave");
-            wave.transform.SetParent(normalRoom.transform, false);
-            normalRoom.m_waves.Add(wave);
-            normalRoom.m_destroyAmountUntilBossArrives = 40;
-            room = normalRoom;
-        }
-        room.m_ceiling = null;
-        Resources.addPrefab("Prefabs/Rooms/" + p_room, room.gameObject);
     }
 
     /// <summary>Enters a run as the level select does, and runs until the room has started.</summary>
@@ -105,6 +112,18 @@ public abstract class RunTest : EngineTest
         game.m_startingRoomName = p_room;
         states.changeState(StateDefinition.GAME_START);
         runUntil(() => states.currentState == StateDefinition.GAME_UPDATE, 10f);
+    }
+
+    /// <summary>The player picks up a key (a boss drops one) and walks into the room's door, now open to it.</summary>
+    protected void leaveThroughTheDoor()
+    {
+        Key key = new GameObject("Key", typeof(SpriteAnimation)).AddComponent<Key>();
+        key.initialize();
+        touch(key, player);
+        game.makeDoorAvailable();
+        touch(((NormalRoom)game.currentRoom).door, player);
+        Assert.Equal(StateDefinition.GAME_OPEN_DOOR, states.currentState);
+        runUntil(() => states.currentState == StateDefinition.GAME_EXIT_ROOM, 5f);
     }
 
     /// <summary>Runs frames until the condition holds, for at most the given seconds.</summary>
