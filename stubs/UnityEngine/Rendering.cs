@@ -261,8 +261,16 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>A call an animation clip makes at a time of its own: functionName is sent to the animator's object.</summary>
+    public class AnimationEvent
+    {
+        public float time { get; set; }
+        public string functionName { get; set; }
+    }
+
     public class AnimationClip : Object
     {
+        public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
         public float length { get; set; }
         public float frameRate { get; set; } = 60f;
         public WrapMode wrapMode { get; set; }
@@ -278,19 +286,51 @@ namespace UnityEngine
         public bool IsName(string name) { return m_hash == Animator.StringToHash(name); }
     }
 
-    /// <summary>Plays nothing: it records the state and parameters it was given.</summary>
+    /// <summary>
+    /// Records the state and parameters it was given. Of its controller's clips it plays only the first
+    /// one's events: from when its object becomes active, or Play is called, each event's function is
+    /// sent to the object once its time has passed.
+    /// </summary>
     public class Animator : Behaviour
     {
         private readonly Dictionary<int, object> m_parameters = new Dictionary<int, object>();
         private int m_state;
+        private float m_time = -1f;
+
+        static Animator()
+        {
+            EngineLoop.frameUpdate += (scaled, unscaled) =>
+            {
+                foreach (GameObject go in GameObject.sceneObjects())
+                {
+                    foreach (Animator a in go.GetComponents<Animator>()) a.playEvents(scaled);
+                }
+            };
+        }
+
+        private void playEvents(float delta)
+        {
+            AnimationClip[] clips = runtimeAnimatorController != null ? runtimeAnimatorController.animationClips : null;
+            if (!isActiveAndEnabled || clips == null || clips.Length == 0)
+            {
+                m_time = -1f;
+                return;
+            }
+            float from = m_time;
+            m_time = Math.Max(m_time, 0f) + delta * speed;
+            foreach (AnimationEvent e in clips[0].events)
+            {
+                if (e.time > from && e.time <= m_time) gameObject.SendMessage(e.functionName);
+            }
+        }
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public float speed { get; set; } = 1f;
 
         public static int StringToHash(string name) { return name == null ? 0 : name.GetHashCode(); }
 
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0f) { m_state = StringToHash(stateName); }
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f) { m_state = stateNameHash; }
+        public void Play(string stateName, int layer = -1, float normalizedTime = 0f) { Play(StringToHash(stateName), layer, normalizedTime); }
+        public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f) { m_state = stateNameHash; m_time = -1f; }
         public void SetTrigger(string name) { m_parameters[StringToHash(name)] = true; }
         public void ResetTrigger(string name) { m_parameters.Remove(StringToHash(name)); }
         public void SetBool(string name, bool value) { m_parameters[StringToHash(name)] = value; }
