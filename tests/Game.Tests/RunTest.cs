@@ -48,6 +48,8 @@ public abstract class RunTest : EngineTest
         views = app.getController<ViewController>();
         save = app.getController<DataController>().playerData;
 
+        // The first scene's screen flash is a canvas of its own.
+        app.getController<EffectsController>().flashCanvas.gameObject.AddComponent<Canvas>();
         pools = new GameObject("Pools").AddComponent<PoolsManager>();
         Player character = prefab<Player>("Prefabs/Entities/Characters/Player", typeof(Health), typeof(BoxCollider2D), typeof(PlatformerPro.Character),
             typeof(PlatformerPro.GroundMovement_Digital), typeof(PlatformerPro.GroundMovement_Physics), typeof(PlatformerPro.AirMovement_Digital),
@@ -70,6 +72,9 @@ public abstract class RunTest : EngineTest
         ghost.GetComponent<Health>().maxHealth = 1;
         ghost.GetComponent<HitBox>().team = Team.ENEMY;
         ghost.GetComponent<Damager>().team = Team.ENEMY;
+        GhostGift gift = pooled<GhostGift>("GhostGift", typeof(Health), typeof(HitBox), typeof(BoxCollider2D));
+        gift.GetComponent<Health>().maxHealth = 1;
+        gift.GetComponent<HitBox>().team = Team.ENEMY;
         pooled<Bunber>("Bunber");
         pooled<Olly>("Olly");
         pooled<Paige>("Paige");
