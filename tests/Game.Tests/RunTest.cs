@@ -48,8 +48,11 @@ public abstract class RunTest : EngineTest
         views = app.getController<ViewController>();
         save = app.getController<DataController>().playerData;
 
-        // The first scene's screen flash is a canvas of its own.
-        app.getController<EffectsController>().flashCanvas.gameObject.AddComponent<Canvas>();
+        // The first scene's screen flash is a canvas of its own, and its blend images have their blend mode.
+        EffectsController effects = app.getController<EffectsController>();
+        effects.flashCanvas.gameObject.AddComponent<Canvas>();
+        effects.blendImage.gameObject.AddComponent<BlendModes.BlendModeEffect>();
+        effects.blendImageUnderlay.gameObject.AddComponent<BlendModes.BlendModeEffect>();
         pools = new GameObject("Pools").AddComponent<PoolsManager>();
         Player character = prefab<Player>("Prefabs/Entities/Characters/Player", typeof(Health), typeof(BoxCollider2D), typeof(PlatformerPro.Character),
             typeof(PlatformerPro.GroundMovement_Digital), typeof(PlatformerPro.GroundMovement_Physics), typeof(PlatformerPro.AirMovement_Digital),
