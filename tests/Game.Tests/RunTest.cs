@@ -134,6 +134,19 @@ public abstract class RunTest : EngineTest
         runUntil(() => states.currentState == StateDefinition.GAME_EXIT_ROOM, 5f);
     }
 
+    /// <summary>Runs the end of run's xp tally, pressing on through each level's rewards as they show.</summary>
+    protected static void takeLevelRewards(ExperienceBar p_bar)
+    {
+        for (int i = 0; i < 100 && !p_bar.finished; i++)
+        {
+            run(0.3f);
+            LevelUpRewardPopup rewards = p_bar.m_levelUpRewardPopup;
+            if (rewards.m_nextButton.gameObject.activeInHierarchy) rewards.m_nextButton.onClick.Invoke();
+            else if (rewards.m_finishButton.gameObject.activeInHierarchy) rewards.m_finishButton.onClick.Invoke();
+        }
+        Assert.True(p_bar.finished);
+    }
+
     /// <summary>Runs frames until the condition holds, for at most the given seconds.</summary>
     protected static void runUntil(Func<bool> p_condition, float p_seconds)
     {
@@ -177,10 +190,17 @@ public abstract class RunTest : EngineTest
         return component;
     }
 
-    private T pooled<T>(string p_path, params Type[] p_components) where T : Component
+    protected T pooled<T>(string p_path, params Type[] p_components) where T : Component
     {
-        T component = prefab<T>(p_path, p_components);
-        pools.pools.Add(new Pool { prefab = component.gameObject });
+        T component = build<T>(Path.GetFileName(p_path), p_components);
+        pool(p_path, component.gameObject);
         return component;
+    }
+
+    /// <summary>The object stands for the prefab at the path, and the scene's pool manager pools it.</summary>
+    protected void pool(string p_path, GameObject p_prefab)
+    {
+        Resources.addPrefab(p_path, p_prefab);
+        pools.pools.Add(new Pool { prefab = p_prefab });
     }
 }
