@@ -56,7 +56,7 @@ public abstract class RunTest : EngineTest
         pools = new GameObject("Pools").AddComponent<PoolsManager>();
         Player character = prefab<Player>("Prefabs/Entities/Characters/Player", typeof(Health), typeof(BoxCollider2D), typeof(PlatformerPro.Character),
             typeof(PlatformerPro.GroundMovement_Digital), typeof(PlatformerPro.GroundMovement_Physics), typeof(PlatformerPro.AirMovement_Digital),
-            typeof(PlatformerPro.AutoMoveInputController), typeof(HitBox));
+            typeof(PlatformerPro.AutoMoveInputController), typeof(PlatformerPro.UnitySpriteDirectionFacer), typeof(HitBox));
         character.GetComponent<HitBox>().team = Team.PLAYER;
         pools.pools.Add(new Pool { prefab = character.m_floorEffectParticlePrefab.gameObject });
 
@@ -132,6 +132,15 @@ public abstract class RunTest : EngineTest
         touch(((NormalRoom)game.currentRoom).door, player);
         Assert.Equal(StateDefinition.GAME_OPEN_DOOR, states.currentState);
         runUntil(() => states.currentState == StateDefinition.GAME_EXIT_ROOM, 5f);
+    }
+
+    /// <summary>One swipe (an arrow key here): the player's action.</summary>
+    protected static void swipe(KeyCode p_key)
+    {
+        Input.PressKey(p_key);
+        EngineLoop.Step(1f / 60f);
+        Input.ReleaseAll();
+        EngineLoop.Step(1f / 60f);
     }
 
     /// <summary>Runs the end of run's xp tally, pressing on through each level's rewards as they show.</summary>
