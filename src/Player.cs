@@ -968,7 +968,7 @@ public class Player : Entity
         {
             p_entity.health.damage(new DamageInfo()
             {
-                id = "Flashlight",
+                id = "flashlight",
                 amount = 1,
                 type = DamageType.PHYSICAL,
                 floorHazard = false

@@ -106,11 +106,19 @@ public class CombatTests : RunTest
         touch(ghost.damager, player);
         Assert.Equal(health - 5, player.health.currentHealth);
 
+        // With a poison body the ghost that hurts the player takes a hit back, which kills as the flashlight does.
+        player.health.invincible = false;
+        gameState.poisonBody = true;
+        touch(ghost.damager, player);
+        Assert.True(ghost.killed);
+        Assert.Equal(1, hud.m_chainGauge.currentCombo);
+        Assert.Equal(health - 9, player.health.currentHealth);
+
         // Outside GAME_UPDATE (paused here) nothing hurts the player.
         player.health.invincible = false;
         hud.m_pauseButton.onClick.Invoke();
         touch(ghost.damager, player);
-        Assert.Equal(health - 5, player.health.currentHealth);
+        Assert.Equal(health - 9, player.health.currentHealth);
         assertNoExceptions();
     }
 }
