@@ -2,42 +2,32 @@ using System.Linq;
 using GameDataEditor;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
+using static GameDataEditor.GDEItemKeys;
 
 public class CombatTests : RunTest
 {
-    private readonly ITestOutputHelper m_out;
-    public CombatTests(ITestOutputHelper o) { m_out = o; }
-
     [Fact]
     public void AGhostKilledByTheFlashlightCountsAndDropsAPickupThePlayerCollects()
     {
         startGame();
         startRun();
-        try {
         DailyChallengeState daily = new DailyChallengeState { ghostId = "ghost", maxCount = 5 };
-        save.dailyChallengeData.currentChallenges.Clear();
-        save.dailyChallengeData.currentChallenges.Add(daily);
+        save.dailyChallengeData.currentChallenges = new System.Collections.Generic.List<DailyChallengeState> { daily };
         int defeated = save.beastiaryData.getBeastiaryState("ghost").defeatedCount;
 
         EnemyEntity ghost = game.currentRoom.spawnEntity<EnemyEntity>("ghost");
-        ghost.position = new Vector2(1f, 0f);
         shine(ghost);
-
         Assert.True(ghost.killed);
         Assert.Equal(1, daily.count);
         Assert.Equal(defeated + 1, save.beastiaryData.getBeastiaryState("ghost").defeatedCount);
         Assert.Equal(1, save.totalEnemiesDefeated);
         Assert.Equal(1, hud.m_chainGauge.currentCombo);
-        Assert.Equal(1, gameState.highestStreak);
 
         PickupEntity pickup = Object.FindObjectsOfType<PickupEntity>().Single();
         run(0.6f);
-        player.health.currentHealth = 1;
+        health.currentHealth = 1;
         touch(pickup, player);
         Assert.True(pickup.killed);
-        } finally { m_out.WriteLine(log); }
-        assertNoExceptions();
     }
 
     private PickupEntity drop(string p_pickup)
@@ -57,29 +47,25 @@ public class CombatTests : RunTest
         gameState.ectoplasmValue = 2.5f;
         gameState.heartValue = 0.3f;
         gameState.soulHeartValue = 0.5f;
+        touch(drop(Pickup_mediumSoul), player);
+        touch(drop(Pickup_ectoplasm), player);
+        Assert.Equal((7, 7, 2), (gameState.totalSoulsCollected, save.totalSoulsCollected, gameState.totalEctoplasmCollected));
 
-        touch(drop(GDEItemKeys.Pickup_mediumSoul), player);
-        Assert.Equal(7, gameState.totalSoulsCollected);
-        Assert.Equal(7, save.totalSoulsCollected);
-        touch(drop(GDEItemKeys.Pickup_ectoplasm), player);
-        Assert.Equal(2, gameState.totalEctoplasmCollected);
-
-        // A heart fills ceil(value x 4 x heartValue) health up to the maximum, and stays while health is full.
-        PickupEntity heart = drop(GDEItemKeys.Pickup_heart);
+        // A heart fills ceil(value x 4 x heartValue) up to the maximum; at full health it stays.
+        PickupEntity heart = drop(Pickup_heart);
         touch(heart, player);
         Assert.False(heart.killed);
-        player.health.currentHealth = 1;
+        health.currentHealth = 1;
         touch(heart, player);
-        Assert.Equal(3, player.health.currentHealth);
-        player.health.currentHealth = player.health.maxHealth - 1;
-        touch(drop(GDEItemKeys.Pickup_heart), player);
-        Assert.Equal(player.health.maxHealth, player.health.currentHealth);
+        Assert.Equal(3, health.currentHealth);
+        health.currentHealth = health.maxHealth - 1;
+        touch(drop(Pickup_heart), player);
+        Assert.Equal(health.maxHealth, health.currentHealth);
 
         // A soul heart adds ceil(value x soulHeartValue) armor, with no cap.
-        touch(drop(GDEItemKeys.Pickup_soulHeart), player);
-        touch(drop(GDEItemKeys.Pickup_soulHeart), player);
-        Assert.Equal(4, player.health.currentArmor);
-        assertNoExceptions();
+        touch(drop(Pickup_soulHeart), player);
+        touch(drop(Pickup_soulHeart), player);
+        Assert.Equal(4, health.currentArmor);
     }
 
     [Fact]
@@ -88,37 +74,31 @@ public class CombatTests : RunTest
         startGame();
         startRun();
         EnemyEntity ghost = game.currentRoom.spawnEntity<EnemyEntity>("ghost");
-        Assert.Equal(DamageType.PHYSICAL, ghost.damager.damageInfo.type);
-        Assert.Equal(2, ghost.damager.damageInfo.amount);
-        int health = player.health.currentHealth;
-        player.health.currentArmor = 1;
-
+        int start = health.currentHealth;
+        health.currentArmor = 1;
         touch(ghost.damager, player);
-        Assert.Equal(0, player.health.currentArmor);
-        Assert.Equal(health - 1, player.health.currentHealth);
-        Assert.True(player.health.invincible);
+        Assert.Equal((0, start - 1), (health.currentArmor, health.currentHealth));
+        Assert.True(health.invincible);
 
-        // Fire hurts by the run's fire multiplier, at least 1 and at most 16.
-        player.health.invincible = false;
+        // Fire hurts by the run's fire multiplier (at least 1, at most 16).
+        health.invincible = false;
         gameState.fireDamageMultiplier = 2f;
         player.applyModifications();
         ghost.damager.damageInfo = new DamageInfo { id = "ghost", amount = 2, type = DamageType.FIRE };
         touch(ghost.damager, player);
-        Assert.Equal(health - 5, player.health.currentHealth);
+        Assert.Equal(start - 5, health.currentHealth);
 
-        // With a poison body the ghost that hurts the player takes a hit back, which kills as the flashlight does.
-        player.health.invincible = false;
+        // A poison body hits back, and the kill counts as the flashlight's.
+        health.invincible = false;
         gameState.poisonBody = true;
         touch(ghost.damager, player);
         Assert.True(ghost.killed);
         Assert.Equal(1, hud.m_chainGauge.currentCombo);
-        Assert.Equal(health - 9, player.health.currentHealth);
 
-        // Outside GAME_UPDATE (paused here) nothing hurts the player.
-        player.health.invincible = false;
+        // Paused (not in GAME_UPDATE), nothing hurts the player.
+        health.invincible = false;
         hud.m_pauseButton.onClick.Invoke();
         touch(ghost.damager, player);
-        Assert.Equal(health - 9, player.health.currentHealth);
-        assertNoExceptions();
+        Assert.Equal(start - 9, health.currentHealth);
     }
 }

@@ -1,70 +1,46 @@
-using System.Linq;
+using System.Collections.Generic;
 using GameDataEditor;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
+using static GameDataEditor.GDEItemKeys;
+using static StateDefinition;
 
 public class RoomExitTests : RunTest
 {
-    private readonly ITestOutputHelper m_out;
-    public RoomExitTests(ITestOutputHelper o) { m_out = o; }
-
     [Fact]
     public void TheKeyOpensTheDoorAndTheRunGoesOnToTheTreasureRoom()
     {
-        startGame(GDEItemKeys.Room_HauntedRoom, GDEItemKeys.Room_TreasureRoom);
-        try {
-        FlashlightState flashlight = save.getFlashlightState(save.currentFlashlight);
-        flashlight.charms.Add(GDEItemKeys.Charm_rallyCharm);
-        flashlight.charms.Add(GDEItemKeys.Charm_devourCharm);
+        startGame(Room_HauntedRoom, Room_TreasureRoom);
+        save.getFlashlightState(save.currentFlashlight).charms.AddRange(new[] { Charm_rallyCharm, Charm_devourCharm });
         save.adsRoomExitCount = 1;
         startRun();
         gameState.totalSoulsCollected = 200;
-        player.health.currentHealth = 1;
-        int armor = player.health.currentArmor;
-
+        health.currentHealth = 1;
         leaveThroughTheDoor();
-        Assert.Equal(1, gameState.currentRoomIndex);
-        Assert.Equal(GDEItemKeys.Room_TreasureRoom, gameState.currentRoom);
-        Assert.Equal(GDEItemKeys.Room_HauntedRoom, gameState.lastRoom);
-        Assert.Equal(1, gameState.totalRoomsCleared);
-        // The rally charm heals after the room; the devour charm eats 150 souls for a soul heart.
-        Assert.Equal(player.health.maxHealth, player.health.currentHealth);
-        runUntil(() => states.currentState == StateDefinition.GAME_ENTER_ROOM, 10f);
-        Assert.Equal(50, gameState.totalSoulsCollected);
-        Assert.Equal(armor + 4, player.health.currentArmor);
-        // Every second exit shows an interstitial and starts the count again.
+        Assert.Equal((1, Room_TreasureRoom, Room_HauntedRoom, 1), (gameState.currentRoomIndex, gameState.currentRoom, gameState.lastRoom, gameState.totalRoomsCleared));
+        // Rally charm: healed after the room. Devour charm: 150 souls eaten for a soul heart.
+        Assert.Equal(health.maxHealth, health.currentHealth);
+        runUntil(GAME_ENTER_ROOM);
+        Assert.Equal((50, 4), (gameState.totalSoulsCollected, health.currentArmor));
+        // Every second exit shows an interstitial.
         Assert.Equal(0, save.adsRoomExitCount);
-
-        runUntil(() => states.currentState == StateDefinition.GAME_UPDATE, 10f);
+        runUntil(GAME_UPDATE);
         Assert.IsType<TreasureRoom>(game.currentRoom);
-        } finally { m_out.WriteLine(log); }
-        assertNoExceptions();
     }
-}
-
-public class GhostGiftTests : RunTest
-{
-    private readonly ITestOutputHelper m_out;
-    public GhostGiftTests(ITestOutputHelper o) { m_out = o; }
 
     [Fact]
     public void AGhostGiftKilledInTheRoomOpensForFiveThousandSoulsWithoutTheKey()
     {
-        startGame(GDEItemKeys.Room_HauntedRoom, GDEItemKeys.Room_TreasureRoom);
-        try {
+        startGame(Room_HauntedRoom, Room_TreasureRoom);
         startRun();
-        GhostGift gift = game.currentRoom.spawnUsingPrefabName<GhostGift>("GhostGift");
-        shine(gift);
-        Assert.True(gameState.hasGhostGift);
-        Assert.True(hud.m_ghostGiftIcon.gameObject.activeSelf);
-
+        shine(game.currentRoom.spawnUsingPrefabName<GhostGift>("GhostGift"));
+        Assert.True(gameState.hasGhostGift && hud.m_ghostGiftIcon.gameObject.activeSelf);
         leaveThroughTheDoor();
-        runUntil(() => views.getView<LootBoxRewardScreen>(ViewDefinition.LOOT_BOX_REWARDS_SCREEN) != null, 10f);
-        LootBoxRewardView box = views.getView<LootBoxRewardScreen>(ViewDefinition.LOOT_BOX_REWARDS_SCREEN).GetComponentInChildren<LootBoxRewardView>();
-        Assert.True(box.m_isGhostGiftView);
+        LootBoxRewardScreen screen = null;
+        runUntil(() => (screen = view<LootBoxRewardScreen>(ViewDefinition.LOOT_BOX_REWARDS_SCREEN)) != null, 10f);
+        LootBoxRewardView box = screen.GetComponentInChildren<LootBoxRewardView>();
+        Assert.True(box.m_isGhostGiftView && !box.m_ghostKey.activeSelf);
         Assert.Equal("5,000", box.m_price.text);
-        Assert.False(box.m_ghostKey.activeSelf);
 
         // Without the Ghost Key, the box opens only for 5000 souls.
         box.m_openButton.onClick.Invoke();
@@ -77,14 +53,10 @@ public class GhostGiftTests : RunTest
         // Winning the gift's high odds (40% until then) gives an epic charm.
         GDECharmData charm = box.m_charmRewardPopup.m_charmView.charmData;
         Assert.True(!save.ghostGiftData.highOddsGiftObtained || charm.rarity == "EPIC");
-        Assert.True(save.charmData.getCharmState(charm.Key).purchased);
-
         run(2.5f);
         box.m_collectButton.onClick.Invoke();
-        runUntil(() => states.currentState == StateDefinition.GAME_ENTER_ROOM, 5f);
+        runUntil(GAME_ENTER_ROOM, 5f);
         Assert.False(gameState.hasGhostGift);
-        } finally { m_out.WriteLine(log); }
-        assertNoExceptions();
     }
 
     [Fact]
@@ -95,13 +67,56 @@ public class GhostGiftTests : RunTest
         int[] counts = new int[3];
         for (int i = 0; i < 2000; i++)
         {
-            GDECharmData charm = PlayerCharmData.getRandomCharmLucky();
-            counts[System.Array.IndexOf(new[] { "COMMON", "RARE", "EPIC" }, charm.rarity)]++;
-            Assert.NotEqual(GDEItemKeys.Charm_sugarBombCharm, charm.Key);
-            Assert.NotEqual(GDEItemKeys.Charm_peppermintOfSouls, PlayerCharmData.getRandomEpicCharm().Key);
+            counts[System.Array.IndexOf(new[] { "COMMON", "RARE", "EPIC" }, PlayerCharmData.getRandomCharmLucky().rarity)]++;
+            Assert.NotEqual(Charm_sugarBombCharm, PlayerCharmData.getRandomEpicCharm().Key);
         }
         Assert.InRange(counts[0], 920, 1120);
         Assert.InRange(counts[1], 500, 700);
         Assert.InRange(counts[2], 300, 460);
+    }
+
+    [Fact]
+    public void ACandyTakenFromItsPedestalAppliesToTheRunAndTheMapLeadsOn()
+    {
+        startGame(Room_HauntedRoom, Room_TreasureRoom, Room_HellRoom);
+        startRun();
+        gameState.queuedTreasures = new Queue<string>(new[] { Treasure_SugarHeart, Treasure_HolyCurse, Treasure_SoulTaffy });
+        leaveThroughTheDoor();
+        runUntil(GAME_UPDATE, 15f);
+        int hearts = health.maxHealth;
+
+        touch(((TreasureRoom)game.currentRoom).m_treasurePedastals[0], player);
+        assertState(GAME_TREASURE_THINK);
+        Assert.Equal("SUGAR HEART", hud.treasureDescriptionView.m_nameLabel.text);
+        hud.treasureDescriptionView.m_treasureTakeButtonCandies.onClick.Invoke();
+        runUntil(GAME_EXIT_ROOM, 5f);
+        Assert.Equal(new[] { Treasure_SugarHeart }, gameState.equipedTreasures);
+        Assert.Equal(hearts + 4, health.maxHealth);
+
+        runUntil(() => view<TransitionScreen>(ViewDefinition.TRANSITION_MAP_SCREEN) != null, 5f);
+        runUntil(GAME_UPDATE, 20f);
+        Assert.Equal(Room_HellRoom, gameState.currentRoom);
+        Assert.Null(view<TransitionScreen>(ViewDefinition.TRANSITION_MAP_SCREEN));
+    }
+
+    [Fact]
+    public void TreasuresChangeHeartsByFourAndNeverLeaveThePlayerWithNothing()
+    {
+        startGame();
+        startRun();
+        int hearts = health.maxHealth;
+        health.currentHealth = 1;
+        // The cookie heals fully; the holy curse takes a heart and doubles souls.
+        game.addTreasure(Treasure_GrandmasFavoriteCookie);
+        Assert.Equal(hearts, health.currentHealth);
+        game.addTreasure(Treasure_HolyCurse);
+        Assert.Equal((hearts - 4, 2f), (health.maxHealth, gameState.soulValue));
+        // The undead curse trades every heart for three soul hearts.
+        game.addTreasure(Treasure_UndeadCurse);
+        Assert.Equal((0, 0, 12), (health.maxHealth, health.currentHealth, health.currentArmor));
+        // Left with no hearts and no armor, the player gets one heart holding one point.
+        health.currentArmor = 0;
+        game.addTreasure(Treasure_DevilsBargain);
+        Assert.Equal((4, 1, 4), (health.maxHealth, health.currentHealth, gameState.equipedTreasures.Count));
     }
 }

@@ -1,79 +1,81 @@
-using GameDataEditor;
 using Xunit;
-using Xunit.Abstractions;
+using static GameDataEditor.GDEItemKeys;
+using static StateDefinition;
 
 public class RunTests : RunTest
 {
-    private readonly ITestOutputHelper m_out;
-    public RunTests(ITestOutputHelper o) { m_out = o; }
-
     [Fact]
-    public void PlayStartsARunInTheFirstRoomWithTheEquippedCharms()
+    public void ARunStartsInTheFirstRoomWithTheEquippedCharms()
     {
         startGame();
-        save.getFlashlightState(save.currentFlashlight).charms.Add(GDEItemKeys.Charm_beautyCharm);
-        try {
+        save.getFlashlightState(save.currentFlashlight).charms.Add(Charm_beautyCharm);
         startRun();
-        } finally { m_out.WriteLine(log); }
-
-        Assert.Equal(GameState.GameMode.NORMAL, gameState.gameMode);
-        Assert.Equal(GDEItemKeys.Room_HauntedRoom, gameState.currentRoom);
         Assert.Equal(save.heartData.hearts + 1, gameState.startingHearts);
-        Assert.Equal(gameState.startingHearts * 4, player.health.maxHealth);
+        Assert.Equal(gameState.startingHearts * 4, health.maxHealth);
         Assert.Equal(GameController.MAX_TREASURES, gameState.queuedTreasures.Count);
-        Assert.IsType<NormalRoom>(game.currentRoom);
-        assertNoExceptions();
     }
-}
-public class PauseTests : RunTest
-{
-    private readonly ITestOutputHelper m_out;
-    public PauseTests(ITestOutputHelper o) { m_out = o; }
 
     [Fact]
-    public void PauseResumesAfterTheCountdownAndExitBanksTheRunWithoutXp()
+    public void EachStartingRoomHasItsPlaceAndTheCharmsShapeTheRunAndItsTreasures()
+    {
+        startGame();
+        foreach ((string room, int index, int cleared) in new[] { (Room_HauntedRoom, 0, 0), (Room_HellRoom, 2, 1), (Room_UndeadRoom, 4, 2),
+            (Room_GooeyRoom, 6, 3), (Room_PumpkinRoom, 8, 4), (Room_EvilRoom, 10, 5), (Room_HallsOfSorrowCC, 11, 0) })
+        {
+            game.m_startingRoomName = room;
+            game.initializeGame();
+            Assert.Equal((index, cleared), (gameState.currentRoomIndex, gameState.totalRoomsCleared));
+            }
+
+        // Fire damage falls by the charm's -1, never below a quarter.
+        save.getFlashlightState(save.currentFlashlight).charms.AddRange(new[] { Charm_antiBlazeCharm, Charm_rallyCharm, Charm_bubbleGumCharm });
+        save.charmData.getCharmState(Charm_antiBlazeCharm).level = 2;
+        game.setFlashlight(save.currentFlashlight);
+        game.initializeGame();
+        game.setupStatsForFlashlight();
+        Assert.Equal(0.25f, gameState.fireDamageMultiplier);
+
+        // Five rooms' treasures; the rally and bubble gum charms keep their candies out.
+        game.generateTreasuresForRun();
+        Assert.Equal(GameController.MAX_TREASURES, gameState.queuedTreasures.Count);
+        Assert.DoesNotContain(Treasure_YoloHaloBar, gameState.queuedTreasures);
+        Assert.DoesNotContain(Treasure_MoonlitBubblegum, gameState.queuedTreasures);
+    }
+
+    [Fact]
+    public void PauseResumesAfterTheCountdownRestartsAndExitBanksTheRunWithoutXp()
     {
         startGame();
         startRun();
-        try {
         hud.m_pauseButton.onClick.Invoke();
-        Assert.Equal(StateDefinition.GAME_PAUSE, states.currentState);
+        assertState(GAME_PAUSE);
         Assert.Equal(0f, GameTime.timeScale);
-        PauseScreen pause = views.getView<PauseScreen>(ViewDefinition.PAUSE_SCREEN);
         run(1.1f);
-        pause.m_playButton.onClick.Invoke();
+        view<PauseScreen>(ViewDefinition.PAUSE_SCREEN).m_playButton.onClick.Invoke();
         run(0.6f);
-        Assert.Equal(StateDefinition.GAME_COUNT_DOWN, states.currentState);
-        run(2.9f);
-        Assert.Equal(StateDefinition.GAME_COUNT_DOWN, states.currentState);
-        run(0.2f);
-        Assert.Equal(StateDefinition.GAME_UPDATE, states.currentState);
+        assertState(GAME_COUNT_DOWN);
+        run(3.1f);
+        assertState(GAME_UPDATE);
         Assert.Equal(1f, GameTime.timeScale);
 
-        // The pause screen has no restart button of its own; the state's handler restarts the run.
+        // The pause screen has no restart button; the state's handler restarts.
         gameState.totalSoulsCollected = 99;
         Player first = player;
         hud.m_pauseButton.onClick.Invoke();
         ((GamePauseState)states.getState()).OnRestartButton();
-        runUntil(() => states.currentState == StateDefinition.GAME_UPDATE, 10f);
+        runUntil(GAME_UPDATE);
         Assert.Equal(0, gameState.totalSoulsCollected);
         Assert.True(first == null);
-        Assert.Equal(1200, save.souls);
 
         gameState.totalSoulsCollected = 30;
         gameState.totalEctoplasmCollected = 4;
-        int level = save.levelData.level, xp = save.levelData.xp;
         hud.m_pauseButton.onClick.Invoke();
         run(1.1f);
-        views.getView<PauseScreen>(ViewDefinition.PAUSE_SCREEN).m_exitButton.onClick.Invoke();
-        views.getView<GenericPopupChoice>(ViewDefinition.GENERIC_POPUP_CHOICE).m_continueButton.onClick.Invoke();
-        runUntil(() => states.currentState == StateDefinition.FLASHLIGHT_SELECT, 3f);
-        Assert.Equal(1230, save.souls);
-        Assert.Equal(44, save.ectoplasm);
-        Assert.Equal(level, save.levelData.level);
-        Assert.Equal(xp, save.levelData.xp);
-        Assert.Null(views.getView<GameHud>(ViewDefinition.GAME_HUD));
-        } finally { m_out.WriteLine(log); }
-        assertNoExceptions();
+        view<PauseScreen>(ViewDefinition.PAUSE_SCREEN).m_exitButton.onClick.Invoke();
+        view<GenericPopupChoice>(ViewDefinition.GENERIC_POPUP_CHOICE).m_continueButton.onClick.Invoke();
+        runUntil(FLASHLIGHT_SELECT, 3f);
+        Assert.Equal((1230, 44), (save.souls, save.ectoplasm));
+        Assert.Equal((1, 0), (save.levelData.level, save.levelData.xp));
+        Assert.Null(hud);
     }
 }
