@@ -1,0 +1,95 @@
+using UnityEngine;
+using Xunit;
+using static GameDataEditor.GDEItemKeys;
+using static StateDefinition;
+
+public class DeathTests : RunTest
+{
+    /// <summary>A ghost takes the player's last point.</summary>
+    private ContinueScreen die()
+    {
+        health.currentArmor = 0;
+        health.currentHealth = 1;
+        health.invincible = false;
+        touch(game.currentRoom.spawnEntity<EnemyEntity>("ghost").damager, player);
+        run(0.05f);
+        assertState(GAME_CONTINUE);
+        runUntil(() => view<ContinueScreen>(ViewDefinition.CONTINUE) != null, 10f);
+        return view<ContinueScreen>(ViewDefinition.CONTINUE);
+    }
+
+    [Fact]
+    public void ARewardedAdRevivesOnceThenTheRunEndsWithDoubledSoulsAndItsXp()
+    {
+        startGame();
+        startRun();
+        ContinueScreen screen = die();
+        run(1f);
+        screen.m_reviveWithRewardedAdsButton.onClick.Invoke();
+        runUntil(GAME_UPDATE, 15f);
+        Assert.Equal(health.maxHealth, health.currentHealth);
+        Assert.True(gameState.playerRevivedUsingAds);
+        Assert.Equal(1, save.totalReviveAdsWatched);
+
+        gameState.totalSoulsCollected = 500;
+        gameState.totalGhostsDefeated = 3;
+        gameState.totalRoomsCleared = 2;
+        gameState.highestStreak = 5;
+        screen = die();
+        Assert.False(screen.m_reviveWithRewardedAdsButton.gameObject.activeSelf);
+        runUntil(() => screen.m_doubleSoulsPopup.gameObject.activeSelf, 10f);
+        run(1.1f);
+        screen.m_doubleSoulsButton.onClick.Invoke();
+        takeLevelRewards(screen.m_experienceBar);
+        Assert.Equal(1000, gameState.totalSoulsCollected);
+        // Xp 780: souls before doubling, 10 a ghost, 100 a room, 10 a streak point; levels 1 and 2 take 250 and 500.
+        Assert.Equal((3, 30), (save.levelData.level, save.levelData.xp));
+        screen.m_exitButton.onClick.Invoke();
+        runUntil(FLASHLIGHT_SELECT, 5f);
+        // Banked: 1200, 2 x 250 level souls, the doubled 1000; level 3's heart spirit fills in the menu.
+        Assert.Equal((1, 2700), (save.totalRunsCompleted, save.souls));
+        run(5f);
+        Assert.Equal(1, save.heartData.heartSpirits);
+    }
+
+    private LaserColumn laser(string p_name)
+    {
+        LaserColumn laser = new GameObject(p_name).AddComponent<LaserColumn>();
+        new GameObject("beam", typeof(Damager)).transform.SetParent(laser.transform, false);
+        pool(p_name, laser.gameObject);
+        return laser;
+    }
+
+    [Fact]
+    public void TheLastBossDefeatedShowsTheEndingThenTheRunIsBanked()
+    {
+        startGame(Room_EvilRoom);
+        PhantomKing king = enemy<PhantomKing>("Prefabs/Entities/Enemies/phantomKing", typeof(Damager));
+        king.m_blueLaserPrefab = laser("blueLaser");
+        king.m_redLaserPrefab = laser("redLaser");
+        Resources.Load<GameObject>("Prefabs/Rooms/" + Room_EvilRoom).GetComponent<NormalRoom>().m_bossName = "phantomKing";
+        startRun(GameState.GameMode.SINGLE_BOSS, Room_EvilRoom);
+        runUntil(GAME_BOSS_INCOMING, 1f);
+        BossEntity boss = ((NormalRoom)game.currentRoom).boss;
+        runUntil(GAME_UPDATE);
+        gameState.totalSoulsCollected = 100;
+
+        FlashlightEntity flashlight = player.GetComponentInChildren<FlashlightEntity>();
+        boss.health.damage(flashlight.damager.damageInfo, flashlight);
+        assertState(GAME_BOSS_DEAD);
+        runUntil(() => view<EndingCutscene>(ViewDefinition.ENDING_CUTSCENE) != null, 10f);
+        view<EndingCutscene>(ViewDefinition.ENDING_CUTSCENE).m_skipButton.onClick.Invoke();
+        runUntil(GAME_COMPLETE, 3f);
+
+        GameCompleteScreen screen = view<GameCompleteScreen>(ViewDefinition.GAME_COMPLETE);
+        runUntil(() => screen.m_doubleSoulsPopup.gameObject.activeSelf, 5f);
+        run(1.1f);
+        screen.m_doubleSoulsButton.onClick.Invoke();
+        takeLevelRewards(screen.m_experienceBar);
+        screen.m_exitButton.onClick.Invoke();
+        runUntil(FLASHLIGHT_SELECT, 5f);
+        // 100 souls doubled; xp 600 (100 souls, five rooms) gives a level and its 250 souls.
+        Assert.Equal((200, 2), (gameState.totalSoulsCollected, save.levelData.level));
+        Assert.Equal((1, 1200 + 200 + 250), (save.totalRunsCompleted, save.souls));
+    }
+}
