@@ -59,8 +59,8 @@ public class AccountTests : MenuTest
         conflict.m_loadButton.onClick.Invoke();
         run(2f);
 
-        Assert.Equal(StateDefinition.FLASHLIGHT_SELECT, m_app.getController<StateController>().currentState);
-        Assert.Equal((1200, 40), (player.souls, player.ectoplasm));
+        Assert.Equal(StateDefinition.FLASHLIGHT_SELECT, app.getController<StateController>().currentState);
+        Assert.Equal((1200, 40), (playerData.souls, playerData.ectoplasm));
         Assert.Equal((1200, "molli"), (saved().souls, saved().solvavanAccountData.username));
     }
 

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class CharmMenuTests : MainMenuTest
+public class CharmMenuTests : MenuTest
 {
     /// <summary>DataController saves every 10 seconds; nothing else saves an equip.</summary>
     private const float AUTOSAVE_SECONDS = 10.5f;

@@ -16,16 +16,16 @@ public class DailyChallengeTests : MenuTest
     public void ClaimingTheFinishedChallengesPaysThemAndOpensTheLootBoxForACharm()
     {
         start(atTheMenu());
-        List<DailyChallengeState> challenges = player.dailyChallengeData.currentChallenges;
+        List<DailyChallengeState> challenges = playerData.dailyChallengeData.currentChallenges;
         Assert.Equal(3, challenges.Count);
-        Assert.Equal(DateTime.Today.Ticks, player.dailyChallengeData.lastLoadedDailyChallenge);
+        Assert.Equal(DateTime.Today.Ticks, playerData.dailyChallengeData.lastLoadedDailyChallenge);
         foreach (DailyChallengeState challenge in challenges)
         {
             challenge.count = challenge.maxCount;
             challenge.complete = true;
         }
-        int souls = player.souls + challenges.Sum(x => x.getSoulReward());
-        int ectoplasm = player.ectoplasm + challenges.Sum(x => x.getEctoplasmReward());
+        int souls = playerData.souls + challenges.Sum(x => x.getSoulReward());
+        int ectoplasm = playerData.ectoplasm + challenges.Sum(x => x.getEctoplasmReward());
 
         DailyChallengesPopup popup = openPopup();
         Assert.Equal(challenges[0].getDescription(), popup.m_dailyChallengeViews[0].m_challengeViewContainers[1].m_challengeDescription.text);
@@ -35,8 +35,8 @@ public class DailyChallengeTests : MenuTest
         }
         run(2f);
 
-        Assert.Equal(souls, player.souls);
-        Assert.Equal(ectoplasm, player.ectoplasm);
+        Assert.Equal(souls, playerData.souls);
+        Assert.Equal(ectoplasm, playerData.ectoplasm);
         Assert.Equal("0 CHALLENGES REMAINING", popup.m_challengesRemainingLabel.text);
 
         click(popup.m_lootBox, "m_openButton");
@@ -68,33 +68,33 @@ public class DailyChallengeTests : MenuTest
         Assert.Equal("FREE", reroll.m_soulCostLabel.text);
         click(reroll, "m_rerollButton");
         run(2f);
-        Assert.Equal(1, player.dailyChallengeData.currentChallenges[0].rerollTimes);
-        Assert.Same(player.dailyChallengeData.currentChallenges[0], first.challenge);
+        Assert.Equal(1, playerData.dailyChallengeData.currentChallenges[0].rerollTimes);
+        Assert.Same(playerData.dailyChallengeData.currentChallenges[0], first.challenge);
         Assert.Equal("2,000", reroll.m_soulCostLabel.text);
 
         click(reroll, "m_rerollButton");
         run(2f);
-        Assert.Equal(500, player.souls);
+        Assert.Equal(500, playerData.souls);
 
         // Too few souls for 4,000: nothing happens; the ad stand-in completes at once.
         click(reroll, "m_rerollButton");
         run(2f);
-        Assert.Equal(2, player.dailyChallengeData.currentChallenges[0].rerollTimes);
+        Assert.Equal(2, playerData.dailyChallengeData.currentChallenges[0].rerollTimes);
         click(reroll, "m_rerollAdsButton");
         run(2f);
-        Assert.Equal(3, player.dailyChallengeData.currentChallenges[0].rerollTimes);
-        Assert.Equal(500, player.souls);
+        Assert.Equal(3, playerData.dailyChallengeData.currentChallenges[0].rerollTimes);
+        Assert.Equal(500, playerData.souls);
     }
 
     [Fact]
     public void APurchaseOrAnUpgradeFinishesTheBonusChallengesOfItsKind()
     {
         start(atTheMenu());
-        List<DailyChallengeState> challenges = player.dailyChallengeData.currentChallenges;
+        List<DailyChallengeState> challenges = playerData.dailyChallengeData.currentChallenges;
         challenges[0] = new DailyChallengeState { purchaseCharmChallenge = true, maxCount = 1 };
         challenges[1] = new DailyChallengeState { upgradeAnyChallenge = true, maxCount = 1 };
         challenges[2] = new DailyChallengeState { purchaseFlashlightChallenge = true, maxCount = 1 };
-        DailyChallengeController controller = m_app.getController<DailyChallengeController>();
+        DailyChallengeController controller = app.getController<DailyChallengeController>();
 
         controller.OnPurchaseCharm();
         controller.OnUpgradeCharm();

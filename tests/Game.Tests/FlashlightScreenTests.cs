@@ -2,7 +2,7 @@ using GameDataEditor;
 using UnityEngine;
 using Xunit;
 
-public class FlashlightScreenTests : MainMenuTest
+public class FlashlightScreenTests : MenuTest
 {
     [Fact]
     public void AFlashlightPagedToAndBoughtGoesOnTheRunAfterARestart()

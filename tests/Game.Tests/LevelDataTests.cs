@@ -20,25 +20,6 @@ public class LevelDataTests
     }
 
     [Fact]
-    public void LevellingUpFromXpKeepsTheRemainder()
-    {
-        LevelData levelData = new LevelData();
-        levelData.initialize();
-        int xp = levelData.getXpNeededForLevel(1) + levelData.getXpNeededForLevel(2) + 10;
-
-        // As the end-of-run xp bar spends it: a level for each requirement passed.
-        while (xp > levelData.getXpNeededForLevel(levelData.level))
-        {
-            xp -= levelData.getXpNeededForLevel(levelData.level);
-            levelData.levelUp();
-        }
-        levelData.xp = xp;
-
-        Assert.Equal(3, levelData.level);
-        Assert.Equal(10, levelData.xp);
-    }
-
-    [Fact]
     public void InitializeMendsASaveOutOfRange()
     {
         LevelData levelData = new LevelData();

@@ -12,22 +12,22 @@ public class LoginBonusTests : MenuTest
     {
         start(returningPlayer());
         LoginBonusPopup popup = view<LoginBonusPopup>(ViewDefinition.LOGIN_BONUS_POPUP);
-        List<LoginBonusRewardState> rewards = player.loginBonusData.loginRewards;
+        List<LoginBonusRewardState> rewards = playerData.loginBonusData.loginRewards;
         Assert.Equal(new[] { "LOW", "MEDIUM", "HIGH" }, rewards.Select(x => new GDELoginBonusRewardData(x.id).tier));
-        int souls = player.souls + new GDELoginBonusRewardData(rewards[0].id).soulReward;
+        int souls = playerData.souls + new GDELoginBonusRewardData(rewards[0].id).soulReward;
 
         run(1f);
         popup.m_collectButton.onClick.Invoke();
         run(1f);
 
-        Assert.Equal(souls, player.souls);
+        Assert.Equal(souls, playerData.souls);
         Assert.Null(view<LoginBonusPopup>(ViewDefinition.LOGIN_BONUS_POPUP));
         Assert.Equal((1, DateTime.Today.Ticks), (saved().loginBonusData.rewardBonusIndex, saved().loginBonusData.lastRewardClaimTime));
 
         // The program started again the same day: nothing is offered.
         EngineLoop.Reset();
         start(null);
-        Assert.Equal(souls, player.souls);
+        Assert.Equal(souls, playerData.souls);
         Assert.Null(view<LoginBonusPopup>(ViewDefinition.LOGIN_BONUS_POPUP));
     }
 
@@ -55,12 +55,12 @@ public class LoginBonusTests : MenuTest
 
         Assert.True(popup.m_lootBoxRewardView.m_charmRewardPopup.m_charmView.charmState.purchased);
         Assert.Null(view<LoginBonusPopup>(ViewDefinition.LOGIN_BONUS_POPUP));
-        Assert.Equal(0, player.loginBonusData.rewardBonusIndex);
+        Assert.Equal(0, playerData.loginBonusData.rewardBonusIndex);
 
-        LoginBonusController controller = m_app.getController<LoginBonusController>();
+        LoginBonusController controller = app.getController<LoginBonusController>();
         controller.checkForLoginRewards();
         Assert.False(controller.showLoginRewards);
-        player.loginBonusData.lastRewardClaimTime = DateTime.Today.AddDays(-1).Ticks;
+        playerData.loginBonusData.lastRewardClaimTime = DateTime.Today.AddDays(-1).Ticks;
         controller.checkForLoginRewards();
         Assert.True(controller.showLoginRewards);
     }

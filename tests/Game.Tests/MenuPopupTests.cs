@@ -23,7 +23,7 @@ public class MenuPopupTests : MenuTest
         settings.m_soundToggle.OnPointerClick(null);
         settings.m_speedRunToggle.OnPointerClick(null);
 
-        Assert.False(player.settings.musicEnabled || player.settings.soundEnabled);
+        Assert.False(playerData.settings.musicEnabled || playerData.settings.soundEnabled);
         Assert.True(saved().settings.displayTimer);
         settings.m_backButton.onClick.Invoke();
         run(1f);
@@ -59,8 +59,8 @@ public class MenuPopupTests : MenuTest
         run(1f);
 
         Assert.Equal("UH-OH", view<GenericPopupChoice>(ViewDefinition.GENERIC_POPUP_CHOICE).m_title.text);
-        Assert.False(player.launchSaleData.purchased || player.adsRemoved);
-        Assert.Equal(3, player.launchSaleData.disableCount);
+        Assert.False(playerData.launchSaleData.purchased || playerData.adsRemoved);
+        Assert.Equal(3, playerData.launchSaleData.disableCount);
     }
 
     [Fact]

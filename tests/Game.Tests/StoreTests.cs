@@ -8,7 +8,7 @@ public class StoreTests : MenuTest
     public void TheStoreListsTheProductsAndAnUnpaidPurchaseGrantsNothing()
     {
         start(atTheMenu());
-        StateController states = m_app.getController<StateController>();
+        StateController states = app.getController<StateController>();
         view<MainMenuHud>(ViewDefinition.MAIN_MENU_HUD).m_storeButton.onClick.Invoke();
         run(3f);
         Assert.Equal(StateDefinition.STORE, states.currentState);
@@ -21,7 +21,7 @@ public class StoreTests : MenuTest
 
         store.m_tinySoulBagItem.m_purchaseButton.onClick.Invoke();
         run(3f);
-        Assert.Equal(1200, player.souls);
+        Assert.Equal(1200, playerData.souls);
         Assert.Contains("PLEASE TRY YOUR PURCHASE AGAIN.", store.m_butlerDialogue.m_textMeshPro.text);
 
         store.m_exitButton.onClick.Invoke();
@@ -39,14 +39,14 @@ public class StoreTests : MenuTest
         view<SettingsScreen>(ViewDefinition.SETTINGS).m_restorePurchasesButton.onClick.Invoke();
         run(1f);
         Assert.Equal("Purchases have been restored!", view<GenericPopupChoice>(ViewDefinition.GENERIC_POPUP_CHOICE).m_body.text);
-        Assert.False(player.adsRemoved || player.soulDoublerObtained);
+        Assert.False(playerData.adsRemoved || playerData.soulDoublerObtained);
 
         InAppPurchasing.CompletePurchaseForTests("Teeny Soul Bag");
         InAppPurchasing.CompletePurchaseForTests("Ads Free Pack");
 
-        Assert.Equal(1200 + 3000, player.souls);
-        Assert.True(player.adsRemoved && player.launchSaleData.purchased);
-        Assert.True(player.charmData.getCharmState(GDEItemKeys.Charm_pupCharm).purchased);
-        Assert.True(player.getFlashlightState(GDEItemKeys.Flashlight_GorgersLamp).purchased);
+        Assert.Equal(1200 + 3000, playerData.souls);
+        Assert.True(playerData.adsRemoved && playerData.launchSaleData.purchased);
+        Assert.True(playerData.charmData.getCharmState(GDEItemKeys.Charm_pupCharm).purchased);
+        Assert.True(playerData.getFlashlightState(GDEItemKeys.Flashlight_GorgersLamp).purchased);
     }
 }
