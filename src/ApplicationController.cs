@@ -33,6 +33,8 @@ public class ApplicationController : Singleton<ApplicationController>
 			Controller controller = (Controller)(GetComponent(type) ?? gameObject.AddComponent(type));
 			m_controllers.Add(controller);
 		}
+		// The first scene's store is open for purchases (IAPItem refuses every item on iOS without it).
+		getController<IAPController>().purchasesEnabled = true;
 
 		foreach (Controller controller in m_controllers)
 		{

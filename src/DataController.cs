@@ -146,6 +146,22 @@ public class DataController : Controller {
 
 	public void LoginWithDeviceID() {
 		if(Application.platform == RuntimePlatform.IPhonePlayer) {
+			var LoginRequest = new LoginWithIOSDeviceIDRequest {
+				CreateAccount = string.IsNullOrEmpty( playerData.solvavanAccountData.iosDeviceId ),
+				DeviceModel = SystemInfo.deviceModel,
+				OS = SystemInfo.operatingSystem,
+				TitleId = DataController.TITLE_ID,
+				InfoRequestParameters = new GetPlayerCombinedInfoRequestParams {
+					GetUserData = true
+				}
+			};
+
+			if( string.IsNullOrEmpty( playerData.solvavanAccountData.iosDeviceId ) ){
+				playerData.solvavanAccountData.iosDeviceId = SystemInfo.deviceUniqueIdentifier;
+			}
+			LoginRequest.DeviceId = playerData.solvavanAccountData.iosDeviceId;
+
+			PlayFabClientAPI.LoginWithIOSDeviceID(LoginRequest, OnLoggedInSuccessful, OnLoggedInFailed);
 		} else {
 			
 			if(Application.platform == RuntimePlatform.Android) {

@@ -71,6 +71,16 @@ namespace PlayFab.ClientModels
         public string TitleId;
     }
 
+    public class LoginWithIOSDeviceIDRequest
+    {
+        public bool? CreateAccount;
+        public string DeviceId;
+        public string DeviceModel;
+        public GetPlayerCombinedInfoRequestParams InfoRequestParameters;
+        public string OS;
+        public string TitleId;
+    }
+
     public class LoginResult
     {
         public GetPlayerCombinedInfoResultPayload InfoResultPayload;

@@ -29,12 +29,17 @@ namespace PlayFab
 
         public static void LoginWithCustomID(LoginWithCustomIDRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback)
         {
-            CallbackQueue.send("/Client/LoginWithCustomID", () => PlayFabServer.loginWithDevice(false, request.CustomId, request.CreateAccount, request.InfoRequestParameters), resultCallback, errorCallback);
+            CallbackQueue.send("/Client/LoginWithCustomID", () => PlayFabServer.loginWithDevice("CustomId", request.CustomId, request.CreateAccount, request.InfoRequestParameters), resultCallback, errorCallback);
         }
 
         public static void LoginWithAndroidDeviceID(LoginWithAndroidDeviceIDRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback)
         {
-            CallbackQueue.send("/Client/LoginWithAndroidDeviceID", () => PlayFabServer.loginWithDevice(true, request.AndroidDeviceId, request.CreateAccount, request.InfoRequestParameters), resultCallback, errorCallback);
+            CallbackQueue.send("/Client/LoginWithAndroidDeviceID", () => PlayFabServer.loginWithDevice("AndroidDeviceId", request.AndroidDeviceId, request.CreateAccount, request.InfoRequestParameters), resultCallback, errorCallback);
+        }
+
+        public static void LoginWithIOSDeviceID(LoginWithIOSDeviceIDRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback)
+        {
+            CallbackQueue.send("/Client/LoginWithIOSDeviceID", () => PlayFabServer.loginWithDevice("DeviceId", request.DeviceId, request.CreateAccount, request.InfoRequestParameters), resultCallback, errorCallback);
         }
 
         public static void UpdateUserData(UpdateUserDataRequest request, Action<UpdateUserDataResult> resultCallback, Action<PlayFabError> errorCallback)

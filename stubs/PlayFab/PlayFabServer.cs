@@ -30,8 +30,8 @@ namespace PlayFab
 
         private static readonly Regex s_email = new Regex(@"^[^@\s]+@[^@\s]+\.[^@\s]+$");
         private static readonly List<Account> s_accounts = new List<Account>();
-        private static readonly Dictionary<string, Account> s_customIds = new Dictionary<string, Account>();
-        private static readonly Dictionary<string, Account> s_androidDeviceIds = new Dictionary<string, Account>();
+        /// <summary>The accounts by device login: by the kind of id (CustomId, AndroidDeviceId, the iOS DeviceId), then by the id.</summary>
+        private static readonly Dictionary<string, Dictionary<string, Account>> s_deviceIds = new Dictionary<string, Dictionary<string, Account>>();
         private static Account s_session;
         private static long s_nextId = 1;
 
@@ -49,8 +49,7 @@ namespace PlayFab
         public static void Reset()
         {
             s_accounts.Clear();
-            s_customIds.Clear();
-            s_androidDeviceIds.Clear();
+            s_deviceIds.Clear();
             s_session = null;
             CallbackQueue.clear();
         }
@@ -118,13 +117,16 @@ namespace PlayFab
             return login(account, false, request.InfoRequestParameters);
         }
 
-        /// <summary>A login with a custom id or an Android device id: each id is its own account.</summary>
-        internal static LoginResult loginWithDevice(bool android, string id, bool? createAccount, GetPlayerCombinedInfoRequestParams info)
+        /// <summary>A login with a custom id or a device id (idName says which): each id is its own account.</summary>
+        internal static LoginResult loginWithDevice(string idName, string id, bool? createAccount, GetPlayerCombinedInfoRequestParams info)
         {
-            Dictionary<string, Account> ids = android ? s_androidDeviceIds : s_customIds;
+            if (!s_deviceIds.TryGetValue(idName, out Dictionary<string, Account> ids))
+            {
+                s_deviceIds[idName] = ids = new Dictionary<string, Account>();
+            }
             if (string.IsNullOrEmpty(id))
             {
-                throw new RefusedException(PlayFabErrorCode.InvalidParams, "Invalid input parameters: " + (android ? "AndroidDeviceId" : "CustomId") + " is required");
+                throw new RefusedException(PlayFabErrorCode.InvalidParams, "Invalid input parameters: " + idName + " is required");
             }
             if (ids.TryGetValue(id, out Account account))
             {

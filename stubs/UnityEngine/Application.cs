@@ -53,7 +53,16 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
-        public static string deviceUniqueIdentifier { get; set; } = Guid.NewGuid().ToString("N");
+        /// <summary>The device is its data folder: its id is made once and kept there, so another folder is another device.</summary>
+        public static string deviceUniqueIdentifier
+        {
+            get
+            {
+                string file = Path.Combine(Application.persistentDataPath, "device-id");
+                if (!File.Exists(file)) File.WriteAllText(file, Guid.NewGuid().ToString("N"));
+                return File.ReadAllText(file);
+            }
+        }
         public static string deviceModel { get { return "Host"; } }
         public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
         public static bool supportsGyroscope { get { return false; } }

@@ -20,6 +20,7 @@ public abstract class EngineTest : IDisposable
         EngineLoop.Reset();
         PlayFab.PlayFabServer.Reset();
         Application.persistentDataPath = dataPath;
+        Application.platform = RuntimePlatform.LinuxPlayer;
         Debug.showLogs = false;
     }
 

@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class StartTests : EngineTest
@@ -11,6 +12,26 @@ public class StartTests : EngineTest
         Assert.Equal(StateDefinition.FLASHLIGHT_SELECT, states.currentState);
         MainMenuScreen menu = controller.getController<ViewController>().getView<MainMenuScreen>(ViewDefinition.MAIN_MENU);
         Assert.Equal(GameDataEditor.GDEItemKeys.Flashlight_MollisFlashlight, menu.flashlightScreen.currentFlashlight.getFlashlightKey());
+    }
+
+    [Fact]
+    public void AnIPhoneLogsInWithItsDeviceIdAndComesBackToTheSameAccount()
+    {
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        ApplicationController controller = startGame(returningPlayer());
+        SolvavanAccountData account = controller.getController<DataController>().playerData.solvavanAccountData;
+        Assert.Equal(StateDefinition.FLASHLIGHT_SELECT, controller.getController<StateController>().currentState);
+        Assert.Equal(SystemInfo.deviceUniqueIdentifier, account.iosDeviceId);
+        Assert.Equal("", account.playFabId);
+
+        // A second start: the device's account is found and its saved data loaded (a new account has none).
+        run(6f);
+        EngineLoop.Reset();
+        controller = startGame(null);
+        account = controller.getController<DataController>().playerData.solvavanAccountData;
+        Assert.Equal(StateDefinition.FLASHLIGHT_SELECT, controller.getController<StateController>().currentState);
+        Assert.Equal(SystemInfo.deviceUniqueIdentifier, account.iosDeviceId);
+        Assert.NotEqual("", account.playFabId);
     }
 
     [Fact]
