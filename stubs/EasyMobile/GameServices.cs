@@ -1,4 +1,4 @@
-// Stand-in for EasyMobile's GameServices and SavedGame: no game services account is on this device, so the login fails and reports are only logged.
+// Stand-in for EasyMobile's GameServices and SavedGame: Init signs a player in, reports and UI requests are logged.
 using System;
 using UnityEngine;
 
@@ -11,41 +11,53 @@ namespace EasyMobile
 
     public static class GameServices
     {
-        public static event Action UserLoginSucceeded;
-        public static event Action UserLoginFailed;
+        private static bool s_signedIn;
 
-        /// <summary>True once a user is logged in to the game services, which never happens here.</summary>
-        public static bool IsInitialized()
+        static GameServices()
         {
-            return false;
+            // The program's end (a restart, a test's end) ends the session.
+            EngineLoop.reset += () => s_signedIn = false;
         }
 
+        public static event Action UserLoginSucceeded;
+
+        /// <summary>Never raised: the login does not fail here.</summary>
+        public static event Action UserLoginFailed { add { } remove { } }
+
+        /// <summary>True once Init has signed a player in.</summary>
+        public static bool IsInitialized()
+        {
+            return s_signedIn;
+        }
+
+        /// <summary>Signs the device's player in to the game services.</summary>
         public static void Init()
         {
-            Debug.Log("GameServices: no game services account on this device, the login failed");
-            UserLoginFailed?.Invoke();
+            s_signedIn = true;
+            Debug.Log("GameServices: the player is signed in");
+            UserLoginSucceeded?.Invoke();
         }
 
         public static void ReportAchievementProgress(string achievementName, double progress, Action<bool> callback = null)
         {
-            Debug.Log("GameServices: achievement '" + achievementName + "' at " + progress + "% not reported, no user is logged in");
-            callback?.Invoke(false);
+            Debug.Log("GameServices: achievement '" + achievementName + "' reported at " + progress + "%");
+            callback?.Invoke(true);
         }
 
         public static void ReportScore(long score, string leaderboardName, Action<bool> callback = null)
         {
-            Debug.Log("GameServices: score " + score + " on '" + leaderboardName + "' not reported, no user is logged in");
-            callback?.Invoke(false);
+            Debug.Log("GameServices: score " + score + " reported on '" + leaderboardName + "'");
+            callback?.Invoke(true);
         }
 
         public static void ShowAchievementsUI()
         {
-            Debug.Log("GameServices: achievements UI asked for, no user is logged in");
+            Debug.Log("GameServices: achievements UI shown");
         }
 
         public static void ShowLeaderboardUI()
         {
-            Debug.Log("GameServices: leaderboard UI asked for, no user is logged in");
+            Debug.Log("GameServices: leaderboard UI shown");
         }
     }
 }
