@@ -1,21 +1,26 @@
-// Stand-in for UnityEngine.WWW (no network downloads here) and the Android Java bridge (a plain device stand-in).
+// Stand-in for UnityEngine.WWW (the share templates' picture server gives blank placeholders, nothing else answers) and the Android Java bridge (a plain device stand-in).
 using System;
 
 namespace UnityEngine
 {
-    /// <summary>Fails at once with an error, as a device without network would.</summary>
+    /// <summary>
+    /// Done at once. The share templates' picture server (its art is not here) answers with a blank
+    /// 200x120 placeholder picture; any other address fails, as a device without network would.
+    /// </summary>
     public class WWW : IDisposable
     {
+        private const string PICTURE_SERVER = "https://i.imgur.com/";
+
         public WWW(string url) { this.url = url; }
 
         public string url { get; private set; }
         public bool isDone { get { return true; } }
-        public string error { get { return "Cannot resolve destination host"; } }
+        public string error { get { return url.StartsWith(PICTURE_SERVER) ? null : "Cannot resolve destination host"; } }
         public string text { get { return ""; } }
         public byte[] bytes { get { return new byte[0]; } }
         public Texture2D texture { get { return new Texture2D(1, 1); } }
 
-        public void LoadImageIntoTexture(Texture2D texture) { }
+        public void LoadImageIntoTexture(Texture2D texture) { if (error == null) texture.Resize(200, 120); }
         public void Dispose() { }
     }
 

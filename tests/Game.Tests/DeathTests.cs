@@ -1,3 +1,6 @@
+using System;
+using System.Buffers.Binary;
+using System.IO;
 using UnityEngine;
 using Xunit;
 using static GameDataEditor.GDEItemKeys;
@@ -50,6 +53,22 @@ public class DeathTests : RunTest
         Assert.Equal((1, 2700), (save.totalRunsCompleted, save.souls));
         run(5f);
         Assert.Equal(1, save.heartData.heartSpirits);
+    }
+
+    [Fact]
+    public void ADeathsShareHandsSharingTheTemplateDrawnOnAtThreeTimesItsSize()
+    {
+        startGame();
+        startRun();
+        ContinueScreen screen = die();
+        screen.m_skipContinueButton.onClick.Invoke();
+        takeLevelRewards(screen.m_experienceBar);
+        screen.m_shareButton.onClick.Invoke();
+        run(1f);
+        // The PNG the share sheet takes: its width and height (big-endian, at bytes 16 and 20); the template is 200x120.
+        byte[] png = File.ReadAllBytes(Path.Combine(dataPath, "cnc-screen-share.png"));
+        Assert.Equal((600, 360), (BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(16)), BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(20))));
+        Assert.Equal((0f, false), (screen.m_purchaseOverlay.alpha, screen.m_purchaseOverlay.blocksRaycasts));
     }
 
     private LaserColumn laser(string p_name)
