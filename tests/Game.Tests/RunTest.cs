@@ -32,6 +32,9 @@ public abstract class RunTest : EngineTest
         Assert.DoesNotContain("Exception:", m_log.ToString());
     }
 
+    /// <summary>What the game printed so far.</summary>
+    protected string log { get { return m_log.ToString(); } }
+
     protected GameState gameState { get { return game.gameState; } }
     protected Player player { get { return game.player; } }
     protected Health health { get { return player.health; } }

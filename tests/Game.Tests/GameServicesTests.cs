@@ -1,0 +1,45 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static GameDataEditor.GDEItemKeys;
+using static StateDefinition;
+
+public class GameServicesTests : RunTest
+{
+    public GameServicesTests()
+    {
+        Application.platform = RuntimePlatform.Android;
+        Debug.showLogs = true;
+    }
+
+    public override void Dispose()
+    {
+        Application.platform = RuntimePlatform.LinuxPlayer;
+        base.Dispose();
+    }
+
+    [Fact]
+    public void OnAndroidTheSettingsLoginReportsTheEarnedAchievementsAndABossRoomsFinishReportsItsTime()
+    {
+        startGame();
+        save.totalEnemiesDefeated = 1000;
+        view<MainMenuScreen>(ViewDefinition.MAIN_MENU).GetComponentsInChildren<Button>().First(b => b.name == "m_settingsButton").onClick.Invoke();
+        run(1f);
+        SettingsScreen settings = view<SettingsScreen>(ViewDefinition.SETTINGS);
+        Assert.Contains("GameServices: achievement 'Ghost Slayer' reported", log);
+        Assert.True(settings.m_achievementsButton.gameObject.activeSelf && settings.m_leaderboardsButton.gameObject.activeSelf);
+        settings.m_backButton.onClick.Invoke();
+        run(1f);
+
+        enemy<BossEntity>("Prefabs/Entities/Enemies/ghostKing", typeof(Damager));
+        Resources.Load<GameObject>("Prefabs/Rooms/" + Room_HauntedRoom).GetComponent<NormalRoom>().m_bossName = "ghostKing";
+        startRun(GameState.GameMode.SINGLE_BOSS);
+        runUntil(GAME_BOSS_INCOMING, 1f);
+        BossEntity boss = ((NormalRoom)game.currentRoom).boss;
+        FlashlightEntity flashlight = player.GetComponentInChildren<FlashlightEntity>();
+        boss.health.damage(flashlight.damager.damageInfo, flashlight);
+        assertState(GAME_BOSS_DEAD);
+        Assert.Matches("GameServices: score \\d+ reported on 'Halls of Sorrow: Fastest Clear Time'", log);
+    }
+}
