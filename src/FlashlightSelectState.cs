@@ -29,7 +29,8 @@ public class FlashlightSelectState : CnCState
 
     /// <summary>
     /// Popups may leave for another state too (the currency popup goes to the store), so the menu
-    /// closes here whichever way the state is left.
+    /// and that popup close here whichever way the state is left; the popup first, as its close
+    /// calls back into the menu.
     /// </summary>
     public override void exit()
     {
@@ -41,6 +42,7 @@ public class FlashlightSelectState : CnCState
         m_flashlightScreen.storePressedAction -= OnStorePressed;
         m_flashlightScreen.settingsPressedAction -= OnSettingsPressed;
 
+        m_viewController.close(ViewDefinition.CURRENCY_CONVERSION_POPUP);
         m_viewController.close(ViewDefinition.SETTINGS);
         m_viewController.close(ViewDefinition.MAIN_MENU_HUD);
         m_viewController.close(ViewDefinition.MAIN_MENU);

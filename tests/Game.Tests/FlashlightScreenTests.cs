@@ -78,12 +78,16 @@ public class FlashlightScreenTests : MenuTest
         Assert.Equal(0, playerData.ectoplasm);
         Assert.Equal("0", screen.mainMenuHud.m_ectoplasmCounterView.m_ectoplasmValueLabel.text);
 
-        // Level 3 costs 1,000 ectoplasm, 5,000 souls: more than are left, so the store opens.
+        // Level 3 costs 1,000 ectoplasm, 5,000 souls: more than are left, so the store opens, and the popup closes.
         click(screen.m_flashlightUpgradeActivateButton);
         click(screen.m_flashlightUpgradeConfirmButton);
         click(view<CurrencyConversionPopup>(ViewDefinition.CURRENCY_CONVERSION_POPUP).m_confirmButton);
         Assert.Equal(StateDefinition.STORE, state);
         Assert.Equal(2700, playerData.souls);
+        click(view<IAPScreen>(ViewDefinition.IAP_SCREEN).m_exitButton);
+        run(2f);
+        Assert.Equal(StateDefinition.FLASHLIGHT_SELECT, state);
+        Assert.Null(Object.FindObjectOfType<CurrencyConversionPopup>());
 
         restart();
         Assert.Equal(2, playerData.getFlashlightState(GDEItemKeys.Flashlight_MollisFlashlight).level);
