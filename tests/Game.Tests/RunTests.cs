@@ -78,4 +78,32 @@ public class RunTests : RunTest
         Assert.Equal((1, 0), (save.levelData.level, save.levelData.xp));
         Assert.Null(hud);
     }
+
+    [Fact]
+    public void TheRoomPickerCyclesTheRoomsOrTheirBossesKeepsTheChoiceAndPlaysIt()
+    {
+        // The picker lists the main run's six rooms: four built here, GooeyRoom and EvilRoom with their bosses from their prefab files.
+        startGame(Room_HauntedRoom, Room_HellRoom, Room_UndeadRoom, Room_PumpkinRoom);
+        save.levelSelectMenuData.currentBossIndex = 5;
+        view<MainMenuScreen>(ViewDefinition.MAIN_MENU).flashlightScreen.m_singleBossButton.onClick.Invoke();
+        runUntil(LEVEL_SELECT);
+        LevelSelectMenu picker = view<LevelSelectMenu>(ViewDefinition.LEVEL_SELECT);
+        Assert.Equal("PHANTOM KING", picker.m_bannerLabel.text);
+        picker.m_cycleLeftButton.onClick.Invoke();
+        picker.m_cycleLeftButton.onClick.Invoke();
+        Assert.Equal(("PHANTOM WORM", 3), (picker.m_bannerLabel.text, save.levelSelectMenuData.currentBossIndex));
+        picker.m_backButton.onClick.Invoke();
+        runUntil(FLASHLIGHT_SELECT);
+        run(1f);
+
+        view<MainMenuScreen>(ViewDefinition.MAIN_MENU).flashlightScreen.m_singleRoomButton.onClick.Invoke();
+        runUntil(LEVEL_SELECT);
+        picker = view<LevelSelectMenu>(ViewDefinition.LEVEL_SELECT);
+        Assert.Equal("HAUNTED ROOM", picker.m_bannerLabel.text);
+        picker.m_cycleRightButton.onClick.Invoke();
+        Assert.Equal(("HELL ROOM", 1), (picker.m_bannerLabel.text, save.levelSelectMenuData.currentLevelIndex));
+        picker.m_playButton.onClick.Invoke();
+        runUntil(GAME_UPDATE);
+        Assert.Equal((Room_HellRoom, GameState.GameMode.SINGLE_ROOM), (gameState.currentRoom, game.m_gameMode));
+    }
 }
