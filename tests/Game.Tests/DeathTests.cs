@@ -52,14 +52,6 @@ public class DeathTests : RunTest
         Assert.Equal(1, save.heartData.heartSpirits);
     }
 
-    private LaserColumn laser(string p_name)
-    {
-        LaserColumn laser = new GameObject(p_name).AddComponent<LaserColumn>();
-        new GameObject("beam", typeof(Damager)).transform.SetParent(laser.transform, false);
-        pool(p_name, laser.gameObject);
-        return laser;
-    }
-
     [Fact]
     public void TheLastBossDefeatedShowsTheEndingThenTheRunIsBanked()
     {

@@ -39,9 +39,12 @@ public abstract class RunTest : EngineTest
     protected T view<T>(ViewDefinition p_view) where T : View { return views.getView<T>(p_view); }
 
     /// <summary>Starts the game for a returning player and builds the Game scene for the rooms.</summary>
-    protected void startGame(params string[] p_rooms)
+    protected void startGame(params string[] p_rooms) { startGame(returningPlayer(), p_rooms); }
+
+    /// <summary>Starts the game with the save (none: a new player) and builds the Game scene for the rooms.</summary>
+    protected void startGame(PlayerData p_save, string[] p_rooms)
     {
-        ApplicationController app = startGame(returningPlayer());
+        ApplicationController app = startGame(p_save);
         game = app.getController<GameController>();
         states = app.getController<StateController>();
         views = app.getController<ViewController>();
@@ -174,6 +177,15 @@ public abstract class RunTest : EngineTest
         T component = build<T>(Path.GetFileName(p_path), null, p_components);
         pool(p_path, component.gameObject);
         return component;
+    }
+
+    /// <summary>A pooled laser column, its beam a child.</summary>
+    protected LaserColumn laser(string p_name)
+    {
+        LaserColumn laser = new GameObject(p_name).AddComponent<LaserColumn>();
+        new GameObject("beam", typeof(Damager)).transform.SetParent(laser.transform, false);
+        pool(p_name, laser.gameObject);
+        return laser;
     }
 
     /// <summary>The object stands for the prefab at the path, and the pool manager pools it.</summary>
