@@ -5,6 +5,8 @@ using GameDataEditor;
 using QuickPool;
 using UnityEngine;
 using Xunit;
+using static GameDataEditor.GDEItemKeys;
+using static StateDefinition;
 
 /// <summary>
 /// A boss's room, started as a run starts one (game, HUD, room, player), with the boss coming in at
@@ -212,5 +214,55 @@ public class PhantomWormTests : BossTest
         Assert.True(worm.killed);
         Assert.True(((NormalRoom)m_gameController.currentRoom).door.m_ready);
         assertNoExceptions();
+    }
+}
+
+public class GhostKingTests : RunTest
+{
+    [Fact]
+    public void TheGhostKingChargesWithHisFakesSummonsGhostsAndHisDeathLetsTheRunGoOn()
+    {
+        startGame(Room_HauntedRoom, Room_TreasureRoom);
+        poolGhosts();
+        GhostKing prefab = Resources.Load<GameObject>("Prefabs/Entities/Enemies/ghostKing").GetComponent<GhostKing>();
+        pool("Prefabs/Entities/Enemies/ghostKing", prefab.gameObject);
+        pool("", prefab.keyPrefab);
+        Resources.Load<GameObject>("Prefabs/Rooms/" + Room_HauntedRoom).GetComponent<NormalRoom>().m_bossName = "ghostKing";
+        startRun(GameState.GameMode.SINGLE_BOSS);
+        runUntil(GAME_BOSS_INCOMING, 1f);
+        GhostKing king = (GhostKing)((NormalRoom)game.currentRoom).boss;
+        Assert.True(king.isState(GhostKing.State.INTRO_STATE));
+        runUntil(GAME_UPDATE);
+
+        // His images show their floors, then charge: the fakes can't be hurt, he can, once.
+        runUntil(() => king.isState(GhostKing.State.ATTACK_WITH_GHOSTS), 10f);
+        shine(king.fakeGhosts[0]);
+        shine(king.realGhost);
+        shine(king.realGhost);
+        Assert.Equal(4, king.health.currentHealth);
+        run(0.1f);
+        Assert.True(king.isState(GhostKing.State.GHOST_KING_DAMAGED));
+
+        // The second charge ends in a summons: three ghosts round him, above half health.
+        runUntil(() => king.isState(GhostKing.State.ATTACK_SPAWN_GHOSTS), 10f);
+        runUntil(() => UnityEngine.Object.FindObjectsOfType<Ghost>().Length == 3, 3f);
+
+        // A killing hit in the next charge: GAME_BOSS_DEAD, the ghosts go, the key drops, then play and the run go on.
+        runUntil(() => king.isState(GhostKing.State.ATTACK_WITH_GHOSTS), 10f);
+        player.GetComponentInChildren<FlashlightEntity>().damager.damageInfo.amount = 4;
+        shine(king.realGhost);
+        assertState(GAME_BOSS_DEAD);
+        Assert.True(king.isState(GhostKing.State.GHOST_KING_DESTROYED));
+        runUntil(GAME_UPDATE, 8f);
+        Assert.True(king.killed);
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<Ghost>());
+        touch(UnityEngine.Object.FindObjectOfType<Key>(), player);
+        Door door = ((NormalRoom)game.currentRoom).door;
+        player.position = door.position;
+        touch(door, player);
+        assertState(GAME_OPEN_DOOR);
+        runUntil(GAME_ENTER_ROOM);
+        runUntil(GAME_UPDATE);
+        Assert.IsType<TreasureRoom>(game.currentRoom);
     }
 }

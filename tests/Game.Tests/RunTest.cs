@@ -179,6 +179,13 @@ public abstract class RunTest : EngineTest
         return component;
     }
 
+    /// <summary>The scene's ghosts are the game's Ghosts, for the states that spawn them as such (the other tests' stand in).</summary>
+    protected void poolGhosts()
+    {
+        pools.pools.RemoveAll(x => x.name == "ghost");
+        enemy<Ghost>("Prefabs/Entities/Enemies/ghost", typeof(Damager));
+    }
+
     /// <summary>A pooled laser column, its beam a child.</summary>
     protected LaserColumn laser(string p_name)
     {

@@ -29,11 +29,9 @@ public class TutorialTests : RunTest
     [Fact]
     public void TheFirstRunIsBunbersTutorialUntilThePhantomKingEndsItThenTheCharmTutorial()
     {
-        // The tutorial's ghosts are the game's own; the scene's tutorial wave spawns them; the Phantom King's
-        // intro fires candy and lasers.
+        // The scene's tutorial wave spawns ghosts; the Phantom King's intro fires candy and lasers.
         startGame(null, new string[0]);
-        pools.pools.RemoveAll(x => x.name == "ghost");
-        enemy<Ghost>("Prefabs/Entities/Enemies/ghost", typeof(Damager));
+        poolGhosts();
         Wave wave = Resources.Load<GameObject>("Prefabs/Rooms/HauntedRoom").GetComponent<NormalRoom>().tutorialWave;
         Spawner spawner = wave.gameObject.AddComponent<Spawner>();
         (spawner.m_enabled, spawner.m_entityKey, spawner.m_maxCount, spawner.m_timeBetweenSpawns) = (true, "ghost", 4, 0.5f);
