@@ -71,14 +71,6 @@ public class DeathTests : RunTest
         Assert.Equal((0f, false), (screen.m_purchaseOverlay.alpha, screen.m_purchaseOverlay.blocksRaycasts));
     }
 
-    private LaserColumn laser(string p_name)
-    {
-        LaserColumn laser = new GameObject(p_name).AddComponent<LaserColumn>();
-        new GameObject("beam", typeof(Damager)).transform.SetParent(laser.transform, false);
-        pool(p_name, laser.gameObject);
-        return laser;
-    }
-
     [Fact]
     public void TheLastBossDefeatedShowsTheEndingThenTheRunIsBanked()
     {
