@@ -227,10 +227,7 @@ public class GhostKingTests : RunTest
         GhostKing prefab = Resources.Load<GameObject>("Prefabs/Entities/Enemies/ghostKing").GetComponent<GhostKing>();
         pool("Prefabs/Entities/Enemies/ghostKing", prefab.gameObject);
         pool("", prefab.keyPrefab);
-        Resources.Load<GameObject>("Prefabs/Rooms/" + Room_HauntedRoom).GetComponent<NormalRoom>().m_bossName = "ghostKing";
-        startRun(GameState.GameMode.SINGLE_BOSS);
-        runUntil(GAME_BOSS_INCOMING, 1f);
-        GhostKing king = (GhostKing)((NormalRoom)game.currentRoom).boss;
+        GhostKing king = (GhostKing)startBossRun("ghostKing");
         Assert.True(king.isState(GhostKing.State.INTRO_STATE));
         runUntil(GAME_UPDATE);
 

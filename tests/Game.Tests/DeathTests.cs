@@ -78,10 +78,7 @@ public class DeathTests : RunTest
         PhantomKing king = enemy<PhantomKing>("Prefabs/Entities/Enemies/phantomKing", typeof(Damager));
         king.m_blueLaserPrefab = laser("blueLaser");
         king.m_redLaserPrefab = laser("redLaser");
-        Resources.Load<GameObject>("Prefabs/Rooms/" + Room_EvilRoom).GetComponent<NormalRoom>().m_bossName = "phantomKing";
-        startRun(GameState.GameMode.SINGLE_BOSS, Room_EvilRoom);
-        runUntil(GAME_BOSS_INCOMING, 1f);
-        BossEntity boss = ((NormalRoom)game.currentRoom).boss;
+        BossEntity boss = startBossRun("phantomKing", Room_EvilRoom);
         runUntil(GAME_UPDATE);
         gameState.totalSoulsCollected = 100;
 

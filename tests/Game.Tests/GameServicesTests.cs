@@ -2,7 +2,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static GameDataEditor.GDEItemKeys;
 using static StateDefinition;
 
 public class GameServicesTests : RunTest
@@ -27,10 +26,7 @@ public class GameServicesTests : RunTest
         run(1f);
 
         enemy<BossEntity>("Prefabs/Entities/Enemies/ghostKing", typeof(Damager));
-        Resources.Load<GameObject>("Prefabs/Rooms/" + Room_HauntedRoom).GetComponent<NormalRoom>().m_bossName = "ghostKing";
-        startRun(GameState.GameMode.SINGLE_BOSS);
-        runUntil(GAME_BOSS_INCOMING, 1f);
-        BossEntity boss = ((NormalRoom)game.currentRoom).boss;
+        BossEntity boss = startBossRun("ghostKing");
         FlashlightEntity flashlight = player.GetComponentInChildren<FlashlightEntity>();
         boss.health.damage(flashlight.damager.damageInfo, flashlight);
         assertState(GAME_BOSS_DEAD);

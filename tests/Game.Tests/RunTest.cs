@@ -111,6 +111,15 @@ public abstract class RunTest : EngineTest
         runUntil(GAME_UPDATE);
     }
 
+    /// <summary>A single-boss run in the room against the boss pooled under that name, until he comes in.</summary>
+    protected BossEntity startBossRun(string p_boss, string p_room = "HauntedRoom")
+    {
+        Resources.Load<GameObject>("Prefabs/Rooms/" + p_room).GetComponent<NormalRoom>().m_bossName = p_boss;
+        startRun(GameState.GameMode.SINGLE_BOSS, p_room);
+        runUntil(GAME_BOSS_INCOMING, 1f);
+        return ((NormalRoom)game.currentRoom).boss;
+    }
+
     /// <summary>The player picks up a key (as a boss drops) and walks into the room's door, now open.</summary>
     protected void leaveThroughTheDoor()
     {
