@@ -1,3 +1,4 @@
+using UnityEngine.UI;
 using Xunit;
 using static GameDataEditor.GDEItemKeys;
 using static StateDefinition;
@@ -43,15 +44,25 @@ public class RunTests : RunTest
     }
 
     [Fact]
-    public void PauseResumesAfterTheCountdownRestartsAndExitBanksTheRunWithoutXp()
+    public void PauseShowsTheCharmsTreasuresAndStatsResumesAfterTheCountdownRestartsAndExitBanksTheRunWithoutXp()
     {
         startGame();
+        save.getFlashlightState(save.currentFlashlight).charms.Add(Charm_beautyCharm);
         startRun();
+        game.addTreasure(Treasure_SugarHeart);
         hud.m_pauseButton.onClick.Invoke();
         assertState(GAME_PAUSE);
         Assert.Equal(0f, GameTime.timeScale);
         run(1.1f);
-        view<PauseScreen>(ViewDefinition.PAUSE_SCREEN).m_playButton.onClick.Invoke();
+
+        // The treasure's and the charm's icons (the charms' row starts with the flashlight), then the next page's stats.
+        PauseScreen pause = view<PauseScreen>(ViewDefinition.PAUSE_SCREEN);
+        Assert.Equal("SugarHeart", pause.m_treasureIconLayout.GetChild(0).Find("treasureIcon").GetComponent<Image>().sprite.name);
+        Assert.Equal("beautyCharm", pause.m_charmIconLayout.GetChild(1).GetComponent<CharmView>().m_icon.sprite.name);
+        pause.m_nextPageButton.onClick.Invoke();
+        StatContainer stat = pause.m_pages[1].GetComponentInChildren<StatContainer>();
+        Assert.Equal(("1x", stat.description), (stat.m_statLabel.text, pause.m_infoLabel.text));
+        pause.m_playButton.onClick.Invoke();
         run(0.6f);
         assertState(GAME_COUNT_DOWN);
         run(3.1f);
