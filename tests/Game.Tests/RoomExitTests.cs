@@ -41,6 +41,9 @@ public class RoomExitTests : RunTest
         LootBoxRewardView box = screen.GetComponentInChildren<LootBoxRewardView>();
         Assert.True(box.m_isGhostGiftView && !box.m_ghostKey.activeSelf);
         Assert.Equal("5,000", box.m_price.text);
+        // The HUD shows the player's own souls beside the gift's price.
+        run(0.1f);
+        Assert.Equal("1,200", hud.m_playerCounterView.GetComponentInChildren<SoulCounterView>().m_soulAmountLabel.text);
 
         // Without the Ghost Key, the box opens only for 5000 souls.
         box.m_openButton.onClick.Invoke();
