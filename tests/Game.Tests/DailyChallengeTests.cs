@@ -41,8 +41,11 @@ public class DailyChallengeTests : MenuTest
 
         click(popup.m_lootBox, "m_openButton");
         run(1.5f);
+        // The challenges fade out with their layout, and the opened box under its reward.
+        Assert.All(popup.m_dailyChallengeViews, x => Assert.Equal(0f, x.GetComponentInParent<UnityEngine.CanvasGroup>().alpha));
         click(popup.m_lootBoxRewardView, "m_openButton");
         run(2.5f);
+        Assert.Equal(0f, popup.m_lootBoxRewardView.m_lootBoxAnimator.GetComponentInParent<UnityEngine.CanvasGroup>().alpha);
         click(popup.m_lootBoxRewardView, "m_collectButton");
         run(1.5f);
 

@@ -50,6 +50,7 @@ public class LoginBonusTests : MenuTest
         popup.m_collectButton.onClick.Invoke();
         click(popup.m_lootBoxRewardView, "m_openButton");
         run(2.5f);
+        Assert.Equal(0f, popup.m_lootBoxRewardView.m_lootBoxAnimator.GetComponentInParent<CanvasGroup>().alpha);
         click(popup.m_lootBoxRewardView, "m_collectButton");
         run(1f);
 

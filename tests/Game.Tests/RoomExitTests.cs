@@ -54,6 +54,7 @@ public class RoomExitTests : RunTest
         GDECharmData charm = box.m_charmRewardPopup.m_charmView.charmData;
         Assert.True(!save.ghostGiftData.highOddsGiftObtained || charm.rarity == "EPIC");
         run(2.5f);
+        Assert.Equal(0f, box.m_price.GetComponentInParent<CanvasGroup>().alpha);
         box.m_collectButton.onClick.Invoke();
         runUntil(GAME_ENTER_ROOM, 5f);
         Assert.False(gameState.hasGhostGift);
