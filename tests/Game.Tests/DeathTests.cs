@@ -21,6 +21,28 @@ public class DeathTests : RunTest
         return view<ContinueScreen>(ViewDefinition.CONTINUE);
     }
 
+    /// <summary>On screen: active, and under no canvas group faded out.</summary>
+    private static bool shown(Component p_part)
+    {
+        return p_part.gameObject.activeInHierarchy && Array.TrueForAll(p_part.GetComponentsInParent<CanvasGroup>(), g => g.alpha > 0f);
+    }
+
+    /// <summary>
+    /// The xp info: the bar's toggle opens it and its lines fade in, each on its own group (the total's here); its exit
+    /// button turns the toggle off and closes it.
+    /// </summary>
+    private static void openAndCloseTheXpInfo(ExperienceBar p_bar, ExperienceInfoTallyPopup p_info)
+    {
+        CanvasGroup total = p_info.m_totalXp.GetComponent<CanvasGroup>();
+        Assert.False(shown(total));
+        p_bar.m_xpInfoToggle.isOn = true;
+        run(1f);
+        Assert.True(shown(total));
+        p_info.m_exitButton.onClick.Invoke();
+        Assert.False(p_bar.m_xpInfoToggle.isOn);
+        Assert.False(shown(total));
+    }
+
     [Fact]
     public void ARewardedAdRevivesOnceThenTheRunEndsWithDoubledSoulsAndItsXp()
     {
@@ -47,6 +69,7 @@ public class DeathTests : RunTest
         Assert.Equal(1000, gameState.totalSoulsCollected);
         // Xp 780: souls before doubling, 10 a ghost, 100 a room, 10 a streak point; levels 1 and 2 take 250 and 500.
         Assert.Equal((3, 30), (save.levelData.level, save.levelData.xp));
+        openAndCloseTheXpInfo(screen.m_experienceBar, screen.m_experienceInfoTallyPopup);
         screen.m_exitButton.onClick.Invoke();
         runUntil(FLASHLIGHT_SELECT, 5f);
         // Banked: 1200, 2 x 250 level souls, the doubled 1000; level 3's heart spirit fills in the menu.
@@ -62,6 +85,10 @@ public class DeathTests : RunTest
         startRun();
         ContinueScreen screen = die();
         screen.m_skipContinueButton.onClick.Invoke();
+        // Game over, once its footer takes taps: the revive is hidden, and taps pass through it.
+        runUntil(() => screen.m_gameOverFooter.blocksRaycasts, 5f);
+        Assert.False(shown(screen.m_reviveWithRewardedAdsButton));
+        Assert.Contains(screen.m_reviveWithRewardedAdsButton.GetComponentsInParent<CanvasGroup>(), g => !g.blocksRaycasts);
         takeLevelRewards(screen.m_experienceBar);
         screen.m_shareButton.onClick.Invoke();
         run(1f);
@@ -94,6 +121,7 @@ public class DeathTests : RunTest
         run(1.1f);
         screen.m_doubleSoulsButton.onClick.Invoke();
         takeLevelRewards(screen.m_experienceBar);
+        openAndCloseTheXpInfo(screen.m_experienceBar, screen.m_experienceInfoTallyPopup);
         screen.m_exitButton.onClick.Invoke();
         runUntil(FLASHLIGHT_SELECT, 5f);
         // 100 souls doubled; xp 600 (100 souls, five rooms) gives a level and its 250 souls.
