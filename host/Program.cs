@@ -71,6 +71,7 @@ public static class Program
                 GameObject target = find(parts[1]);
                 IPointerClickHandler[] handlers = target.GetComponents<IPointerClickHandler>();
                 if (handlers.Length == 0) throw new InvalidOperationException(parts[1] + " is not a button or toggle");
+                if (!takesTaps(target.transform)) throw new InvalidOperationException("a tap on " + parts[1] + " goes through it (a canvas group above blocks no raycasts)");
                 foreach (IPointerClickHandler h in handlers) h.OnPointerClick(pointer(target));
                 step();
                 return true;
@@ -211,6 +212,18 @@ public static class Program
             Console.WriteLine("[" + v.name + "]");
             foreach (string line in lines) Console.WriteLine(line);
         }
+    }
+
+    /// <summary>False where a canvas group above lets taps through, as Unity's raycaster does.</summary>
+    private static bool takesTaps(Transform t)
+    {
+        for (; t != null; t = t.parent)
+        {
+            CanvasGroup group = t.GetComponent<CanvasGroup>();
+            if (group != null && !group.blocksRaycasts) return false;
+            if (group != null && group.ignoreParentGroups) break;
+        }
+        return true;
     }
 
     private static bool hidden(Transform t)
