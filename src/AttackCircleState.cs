@@ -52,6 +52,7 @@ public class AttackCircleState : GhostKingBossState
             {
                 if (m_rotateAroundTransform.position.x > -0.05f)
                 {
+                    m_phase = 1;
                     m_stateController.changeState(StateDefinition.BOSS_INTIMITATION_STATE);
 
                     // This position leaves out m_centerOffset, unlike the copies, so the real
