@@ -70,6 +70,8 @@ public class Bullet : Projectile
 
     private Vector2 m_lastPointSpawned;
 
+    private Tween m_explodeTween;
+
     public override void initialize()
     {
         base.initialize();
@@ -93,11 +95,10 @@ public class Bullet : Projectile
             }
         }
 
-        // A timed explode that is not cancelled, so it can fire after the bullet has already
-        // exploded.
+        // A timed explode, cancelled when the bullet explodes or is destroyed first.
         if(m_explodeAfterTime > 0)
         {
-            DOVirtual.DelayedCall(m_explodeAfterTime, explode);
+            m_explodeTween = DOVirtual.DelayedCall(m_explodeAfterTime, explode);
         }
 
         if(m_spawnsFlamesWhileMoving)
@@ -197,6 +198,7 @@ public class Bullet : Projectile
     {
         // Speed and m_active are cleared first so update stops moving and raycasting while the
         // explode animation plays.
+        if (m_explodeTween != null) { m_explodeTween.Kill(); m_explodeTween = null; }
         m_defaultSpeed = 0.0f;
         m_active = false;
         m_damager.active = false;
@@ -307,6 +309,8 @@ public class Bullet : Projectile
 
     public override void destroy()
     {
+        if (m_explodeTween != null) { m_explodeTween.Kill(); m_explodeTween = null; }
+
         // Tile effects with no explosion or wall trigger are placed on every destroy instead.
         if(m_tileEffect && !m_spawnTileEffectOnExplosion && !m_spawnTileEffectIfHitWall)
         {
