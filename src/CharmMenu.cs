@@ -239,7 +239,11 @@ public class CharmMenu : ViewComponent
 	{
 		//Animate
 		PlayerData playerData = m_dataController.playerData;
-		// The saved page is clamped at zero from below before use.
+		// The saved page is clamped to the last page from above and at zero from below before use.
+		if (playerData.charmMenuData.currentPage > m_pages - 1)
+		{
+			playerData.charmMenuData.currentPage = m_pages - 1;
+		}
 		if (playerData.charmMenuData.currentPage < 0)
 		{
 			playerData.charmMenuData.currentPage = 0;
