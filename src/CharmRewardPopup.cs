@@ -27,6 +27,7 @@ public class CharmRewardPopup : ViewComponent
     {
         bool duplicateCharm = false;
         bool newCharm = false;
+        m_ectoplasmToGive = 0;
 
         PlayerData playerData = m_dataController.playerData;
 
