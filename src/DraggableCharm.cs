@@ -89,11 +89,32 @@ public class DraggableCharm : ViewComponent, IEventSystemHandler, IBeginDragHand
 
     public void OnDrag(PointerEventData p_eventData)
     {
-        // If the menu closed or another charm took over, this floating icon is destroyed and the
+        // If the menu closed or another charm took over, this icon is returned to its slot and the
         // drag abandoned.
-        if (!m_charmMenu.charmMenuActive || m_charmMenu.currentDraggingCharm != m_currentCharm)
+        if (m_currentCharm && (!m_charmMenu.charmMenuActive || m_charmMenu.currentDraggingCharm != m_currentCharm))
         {
-            destroyFloatingIcon();
+            m_currentCharm.SetParent(m_charmSlot.transform, true);
+
+            m_currentCharm.SetSiblingIndex(m_iconSiblingIndex);
+
+            m_currentCharm.position = m_iconOriginPosition;
+
+            if (m_charmMenu.currentDraggingCharm == m_currentCharm)
+            {
+                m_charmMenu.currentDraggingCharm = null;
+
+                for (int i = 0; i < m_dragContainers.Count; ++i)
+                {
+                    if (m_dragContainers[i].m_charmSlot == null)
+                    {
+                        m_dragContainers[i].deactivate();
+                    }
+                    else if (!m_dragContainers[i].m_charmSlot.locked)
+                    {
+                        m_dragContainers[i].deactivate();
+                    }
+                }
+            }
 
             m_currentCharm = null;
         }
