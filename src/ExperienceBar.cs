@@ -63,7 +63,7 @@ public class ExperienceBar : ViewComponent
         m_playerLevel.text = playerData.levelData.level.ToString();
 
         m_xpBar.minValue = 0;
-        m_xpBar.maxValue = playerData.levelData.getXpNeededForLevel(playerData.levelData.level + 1);
+        m_xpBar.maxValue = playerData.levelData.getXpNeededForLevel(playerData.levelData.level);
         m_xpBar.value = playerData.levelData.xp;
 
         m_levelUpRewardPopup.initialize();
@@ -238,7 +238,7 @@ public class ExperienceBar : ViewComponent
             }
             
             m_xpBar.value = 0f;
-            // The max here uses getXpNeededForLevel(level), while initialize used level + 1.
+            // The max here uses getXpNeededForLevel(level), as initialize does.
             m_xpBar.maxValue = playerData.levelData.getXpNeededForLevel(level);
             
             yield return new WaitForEndOfFrame();
