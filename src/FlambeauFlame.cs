@@ -18,7 +18,7 @@ public class FlambeauFlame : Projectile
     {
         base.initialize();
 
-        m_isSpawning = false;
+        m_isSpawning = true;
         m_damager.active = false;
         m_originX = this.position.x;
 
@@ -36,9 +36,9 @@ public class FlambeauFlame : Projectile
         // Translate and check for collisions step by step
         if (m_active && !m_isSpawning)
         {
-            // The probe only reaches half of this frame's travel, so a thin collider can be
-            // stepped past before it is seen.
-            RaycastHit2D hit = Physics2D.Raycast(this.position, m_direction, m_speed * 0.5f * p_deltaTime, m_collisionLayer);
+            // The probe reaches the whole of this frame's travel, so a thin collider is
+            // seen before it is stepped past.
+            RaycastHit2D hit = Physics2D.Raycast(this.position, m_direction, m_speed * p_deltaTime, m_collisionLayer);
 
             if (hit.transform != null && hit.transform != this.transform)
             {
