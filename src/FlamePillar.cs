@@ -67,8 +67,8 @@ public class FlamePillar : Entity {
 		if(m_updateDespawnTimer) {
 			m_despawnTimer += p_deltaTime;
 			if(m_despawnTimer >= m_timeUntilDespawn) {
-				// Damager stays on through the despawn animation until it finishes.
-				m_damager.gameObject.SetActive(true);
+				// Damager is turned off before the despawn animation starts.
+				m_damager.gameObject.SetActive(false);
 				m_updateDespawnTimer = false;
 				m_animator.PlayWithCallBack("despawn", OnDespawn);
 			}
