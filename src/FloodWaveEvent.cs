@@ -114,7 +114,7 @@ public class FloodWaveEvent : WaveEventBehaviour {
 				}
 			}
 			if (m_updateRemove) {
-				m_floodDamager.boxCollider.size = new Vector2 (m_floodDamager.boxCollider.size.x, m_floodDamager.boxCollider.size.y - FILL_SPEED * GameTime.delta);
+				m_floodDamager.boxCollider.size = new Vector2 (m_floodDamager.boxCollider.size.x, Mathf.Max (0f, m_floodDamager.boxCollider.size.y - FILL_SPEED * GameTime.delta));
 				m_floodDamager.boxCollider.offset = new Vector2 (0f, m_floodDamager.boxCollider.size.y * 0.5f);
 				m_bubbles.localScale = new Vector3 (1f, m_bubbles.localScale.y - FILL_SPEED * GameTime.delta, 1f);
 				if (m_bubbles.localScale.y < 0f) {
