@@ -52,7 +52,8 @@ public class GamePauseState : CnCState
 
     public void OnRestartButton()
     {
-        // Listeners are left attached here; a second press starts a second restart coroutine.
+        // Listeners are detached here so only one restart coroutine starts.
+        removeListeners();
         m_gameController.StartCoroutine(transitionToGame());
     }
 
