@@ -79,9 +79,9 @@ public class Ghost : EnemyEntity {
 
 	/// Updates the ghost's bobbling behavior
     private void updateBobble(float p_deltaTime) {
-		// Uses the frame delta, not elapsed time, so the offset depends on frame length rather
-		// than advancing as a wave.
-		float y = origin.y + m_bobbleHeight * Mathf.Sin(m_bobbleSpeed * p_deltaTime);
+		// Uses the game's elapsed time, so the offset advances as a wave independent of frame
+		// length and holds still while the game is paused.
+		float y = origin.y + m_bobbleHeight * Mathf.Sin(m_bobbleSpeed * GameTime.time);
 		m_renderer.transform.localPosition = new Vector2(0, y);
     }
 
