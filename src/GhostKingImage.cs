@@ -131,16 +131,22 @@ public class GhostKingImage : Entity
     public void OnPause()
     {
         m_animator.m_paused = true;
-        // The sequence is stopped by its time scale, not by DOTween.Pause. This needs
-        // showGhostPosition to have run at least once, or m_showGhostSequence is null here.
-        m_showGhostSequence.timeScale = 0;
+        // The sequence is stopped by its time scale, not by DOTween.Pause. It is skipped when
+        // showGhostPosition has not run yet and m_showGhostSequence is still null.
+        if (m_showGhostSequence != null)
+        {
+            m_showGhostSequence.timeScale = 0;
+        }
         DOTween.Pause(m_renderer);
     }
 
     public void OnUnPause()
     {
         m_animator.m_paused = false;
-        m_showGhostSequence.timeScale = 1;
+        if (m_showGhostSequence != null)
+        {
+            m_showGhostSequence.timeScale = 1;
+        }
         DOTween.Play(m_renderer);
     }
 }
