@@ -118,9 +118,9 @@ public class Gunner : EnemyEntity {
 	private void createFlamePillars() {
 		m_flamePillars = new List<FlamePillar>();
 		
-		// Row starts 0.75 from the gunner on its scale side and steps 0.5 per pillar, ending 3.25
+		// Row starts 0.75 from the gunner on its facing side and steps 0.5 per pillar, ending 3.25
 		// away.
-		float pillarSpawnX = 0.75f * scaleX;
+		float pillarSpawnX = position.x + 0.75f * m_facingDirection.x;
 		float pillarSpawnY = position.y;
 		for(int i = 0; i < 6; i++) {
 			// Spawn 6 pillars, 0.5f apart, 0.75f from the gunner
