@@ -112,6 +112,17 @@ public class HeartContainer : MonoBehaviour
 		}
 	}
 
+	void OnEnable()
+	{
+		if (m_health)
+		{
+			m_health.OnDamaged -= OnDamaged;
+			m_health.OnDeath -= OnDeath;
+			m_health.OnDamaged += OnDamaged;
+			m_health.OnDeath += OnDeath;
+		}
+	}
+
 	/// <summary>
 	/// Unsubscribes so the destroyed UI does not keep receiving Health events.
 	/// </summary>
