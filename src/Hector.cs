@@ -112,18 +112,21 @@ public class Hector : NPCEntity
                 // at least seen
                 BeastiaryState beastiaryState = m_dataController.playerData.beastiaryData.getBeastiaryState(monsterData[i].Key);
                 // Only seen, non-boss monsters without IMPOSSIBLE rarity qualify; if none qualify
-                // the random pick below throws on an empty list.
+                // no quest is started.
                 if (beastiaryState.seen && !beastiaryState.isBoss()) monsterDiscovered.Add(beastiaryState);
             }
 
-            // select random monster we've seen
-            BeastiaryState quest = monsterDiscovered[Random.Range(0, monsterDiscovered.Count)];
+            if (monsterDiscovered.Count > 0)
+            {
+                // select random monster we've seen
+                BeastiaryState quest = monsterDiscovered[Random.Range(0, monsterDiscovered.Count)];
 
-            // start tracking
-            state.questStarted = true;
-            state.questEnemy = quest.id;
-            state.questCountStarting = quest.defeatedCount;
-            state.questCountEnding = state.questCountStarting + BeastiaryData.GetHectorQuestDefeatAmount(new GameDataEditor.GDEBestiaryData(quest.id));
+                // start tracking
+                state.questStarted = true;
+                state.questEnemy = quest.id;
+                state.questCountStarting = quest.defeatedCount;
+                state.questCountEnding = state.questCountStarting + BeastiaryData.GetHectorQuestDefeatAmount(new GameDataEditor.GDEBestiaryData(quest.id));
+            }
         }
 
         // always flag as seen, if we've never seen it already, everything will change instead
