@@ -380,6 +380,8 @@ public class IAPScreen : CnCView {
 		}
 		m_adsSalePackItem.setItemId("Launch Sale - Ads Free Pack");
 		m_adsPackItem.setItemId("Ads Free Pack");
+		m_adsSalePackButton.onClick.RemoveListener(OnAdsPackClicked);
+		m_adsPackButton.onClick.RemoveListener(OnAdsPackClicked);
 		m_adsSalePackButton.onClick.AddListener(OnAdsPackClicked);
 		m_adsPackButton.onClick.AddListener(OnAdsPackClicked);
 	}
