@@ -51,10 +51,10 @@ public class KnightAttackState : KnightEnemyState
     {
         if (m_charging)
         {
-            m_knight.position += m_chargeDir * CHARGE_SPEED * p_delta;
+            m_knight.position = Vector2.MoveTowards(m_knight.position, m_targetPosition, CHARGE_SPEED * p_delta);
 
-            // At 5 units/s and 60 fps a step is about 0.083, under the 0.1 threshold, so the
-            // target is not skipped; much larger frames could pass it.
+            // At 5 units/s and 60 fps a step is about 0.083, under the 0.1 threshold; each step
+            // is clamped at the target, so larger frames cannot pass it either.
             if (Vector2.Distance(m_knight.position, m_targetPosition) <= .1f)
             {
                 m_knight.damager.active = false;
