@@ -61,6 +61,9 @@ public class LevelSelectMenu : CnCView
         m_currentIndex = m_gameController.m_gameMode == GameState.GameMode.SINGLE_ROOM ? m_dataController.playerData.levelSelectMenuData.currentLevelIndex : m_dataController.playerData.levelSelectMenuData.currentBossIndex;
 		refresh();
 
+		m_cycleRightButton.gameObject.SetActive (m_currentIndex < m_rooms.Count - 1);
+		m_cycleLeftButton.gameObject.SetActive (m_currentIndex > 0);
+
 		m_playButton.onClick.AddListener(OnPlayButton);
 		m_backButton.onClick.AddListener(OnBackButton);
 		m_cycleRightButton.onClick.AddListener(OnCycleRight);
