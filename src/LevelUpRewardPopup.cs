@@ -30,6 +30,7 @@ public class LevelUpRewardPopup : ViewComponent
     private bool m_finished;
 
     private GameDataEditor.GDELevelProgressionData m_levelProgressData;
+    private Vector2? m_lootBoxOriginalAnchoredPos;
 
     public bool finished
     {
@@ -323,7 +324,11 @@ public class LevelUpRewardPopup : ViewComponent
         canvasGroup.interactable = true;
         canvasGroup.blocksRaycasts = true;
 
-        Vector2 originalAnchoredPos = Utils.getRect(m_lootBoxRewardView).anchoredPosition;
+        if (!m_lootBoxOriginalAnchoredPos.HasValue)
+        {
+            m_lootBoxOriginalAnchoredPos = Utils.getRect(m_lootBoxRewardView).anchoredPosition;
+        }
+        Vector2 originalAnchoredPos = m_lootBoxOriginalAnchoredPos.Value;
         // The start Y is half the screen height plus half the view height below centre. For a 1920
         // screen and a 600 view that is -1260, fully off-screen.
         Utils.getRect(m_lootBoxRewardView).anchoredPosition = new Vector2(0, -m_viewController.targetScreenSize.y * 0.5f - Utils.getRect(m_lootBoxRewardView).sizeDelta.y * 0.5f);
