@@ -69,6 +69,7 @@ public class MainMenuHud : CnCView
 	public override void close()
 	{
 		m_storeButton.onClick.RemoveListener(showStore);
+		m_swapXPHeartButton.onClick.RemoveListener(swapXPHeart);
 		base.close();
 	}
 
