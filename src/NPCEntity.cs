@@ -115,8 +115,8 @@ public class NPCEntity : Entity
         }
         m_animator.Play("idle");
 
-        // Both amounts must be positive; a reward with only souls or only ectoplasm is skipped.
-        if (m_soulReward > 0 && m_ectoplasmReward > 0)
+        // Either amount being positive is enough; a reward with only souls or only ectoplasm is still given.
+        if (m_soulReward > 0 || m_ectoplasmReward > 0)
         {
             yield return StartCoroutine(givePlayerSoulAndEctoReward(m_soulReward, m_ectoplasmReward));
         }
