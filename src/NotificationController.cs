@@ -92,14 +92,14 @@ public class NotificationController : CnCController
         LaunchSaleData o_data = m_dataController.playerData.launchSaleData;
         if (!o_data.purchased && !o_data.disabled) {
             long t_difference = o_data.timeLeft - DateTime.Now.Ticks;
-            if (t_difference >= MIN_TIME_SALE_LEFT_TO_NOTIFY)
+            if (t_difference >= MIN_TIME_SALE_LEFT_TO_NOTIFY * TimeSpan.TicksPerHour)
             {
                 NotificationContent a_notification = new NotificationContent();
                 a_notification.title = "Launch Sale Ending!";
                 a_notification.body = "Login now to get 50% off!";
                 a_notification.userInfo = new Dictionary<string, object>();
                 a_notification.userInfo.Add(CHALLENGE_TYPE, LAUNCH_SALE_KEY);
-                DateTime t_time = new DateTime(DateTime.Now.Ticks + t_difference - MIN_TIME_SALE_LEFT_TO_NOTIFY);
+                DateTime t_time = new DateTime(DateTime.Now.Ticks + t_difference - MIN_TIME_SALE_LEFT_TO_NOTIFY * TimeSpan.TicksPerHour);
                 Notifications.ScheduleLocalNotification(t_time, a_notification);
             }
         }
