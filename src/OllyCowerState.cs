@@ -30,19 +30,14 @@ public class OllyCowerState : OllyState
 		// The damager is on only on cower frames 5, 8 to 29 and 31.
 		if (m_olly.animator.currentAnimationName.Equals("cower"))
         {
-            if (m_olly.animator.CurrentFrame == 5 && !m_olly.damager.isActive())
+            bool onDamageFrame = m_olly.animator.CurrentFrame == 5
+                || (m_olly.animator.CurrentFrame > 7 && m_olly.animator.CurrentFrame < 30)
+                || m_olly.animator.CurrentFrame == 31;
+            if (onDamageFrame && !m_olly.damager.isActive())
             {
                 m_olly.damager.setActive(true);
             }
-            else if (m_olly.animator.CurrentFrame > 7 && m_olly.animator.CurrentFrame < 30 && !m_olly.damager.isActive())
-            {
-                m_olly.damager.setActive(true);
-            }
-            else if (m_olly.animator.CurrentFrame == 31 && !m_olly.damager.isActive())
-            {
-                m_olly.damager.setActive(true);
-            }
-            else if (m_olly.damager.isActive())
+            else if (!onDamageFrame && m_olly.damager.isActive())
             {
                 m_olly.damager.setActive(false);
             }
