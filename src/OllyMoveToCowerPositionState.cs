@@ -164,7 +164,7 @@ public class OllyMoveToCowerPositionState : OllyState
             {
                 m_olly.damager.setActive(true);
             }
-            else if (m_olly.damager.isActive())
+            else if (m_olly.damager.isActive() && m_olly.animator.CurrentFrame >= 10 && m_olly.animator.CurrentFrame != 11 && m_olly.animator.CurrentFrame != 26 && m_olly.animator.CurrentFrame != 28)
             {
                 m_olly.damager.setActive(false);
             }
