@@ -121,8 +121,10 @@ public class PauseScreen : CnCView
 
         setPage();
 
-        // Page buttons are wired on every open and never unwired, so each reopen adds one more
-        // call per click.
+        // Page buttons are wired on every open; any earlier wiring is removed first so each click
+        // runs once.
+        m_nextPageButton.onClick.RemoveListener(nextPage);
+        m_previousPageButton.onClick.RemoveListener(previousPage);
         m_nextPageButton.onClick.AddListener(nextPage);
         m_previousPageButton.onClick.AddListener(previousPage);
 
