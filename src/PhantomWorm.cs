@@ -36,6 +36,7 @@ public class PhantomWorm : BossEntity
     private List<PhantomWormPathData> m_paths;
     private float m_offsetY;
     private float m_wormCacheSpeed;
+    private int m_pauseDepth;
 
     public PhantomWormHead head
     {
@@ -733,6 +734,12 @@ public class PhantomWorm : BossEntity
 
     public void OnPause()
     {
+        m_pauseDepth ++;
+        if(m_pauseDepth > 1)
+        {
+            return;
+        }
+
         if(m_shootTween != null)
         {
             m_shootTween.timeScale = 0.0f;
@@ -749,6 +756,15 @@ public class PhantomWorm : BossEntity
 
     public void OnUnpause()
     {
+        if(m_pauseDepth > 0)
+        {
+            m_pauseDepth --;
+        }
+        if(m_pauseDepth > 0)
+        {
+            return;
+        }
+
         if(m_shootTween != null)
         {
             m_shootTween.timeScale = 1.0f;
