@@ -149,6 +149,7 @@ public class PickupEntity : Entity
     public virtual void startMoveToPlayer(Vector2 p_startingForce, bool p_overrideUpdate = false)
     {
         // Switches to a gravity-free dynamic body so the impulse, and any later forces, move it.
+        m_floats = false;
         m_body.bodyType = RigidbodyType2D.Dynamic;
         m_body.gravityScale = 0.0f;
         m_body.AddForce(p_startingForce, ForceMode2D.Impulse);
