@@ -177,9 +177,9 @@ public class PulverizerFlashlight : RegularFlashlight
         _grn.scaleX = m_player.facingDireciton;
         _grn.m_pillarDuration = m_pillarDuration;
         float horizOffset = 0.25f;
-        // Example: facing right (1) gives a force of (0.75, 1.25); facing left (−1) gives (−1.25,
-        // 1.25). The horizontal offset is subtracted either way, so throws to the left go further.
-        Vector2 forceVec = new Vector2(m_player.facingDireciton - horizOffset, 1 + horizOffset);
+        // Example: facing right (1) gives a force of (0.75, 1.25); facing left (−1) gives (−0.75,
+        // 1.25). The horizontal offset reduces the magnitude either way, so throws are symmetric.
+        Vector2 forceVec = new Vector2(m_player.facingDireciton * (1 - horizOffset), 1 + horizOffset);
         _grn.shootBody(FIREBALL_SPEED, forceVec);
     }
 }
