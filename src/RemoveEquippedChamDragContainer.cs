@@ -51,9 +51,9 @@ public class RemoveEquippedChamDragContainer : CharmDragContainer
 			m_overlayTween.Kill(true);
 		}
 		m_overlay.alpha = 1.0f;
-		// The overlay is deactivated only after the fade-out finishes; this tween is not stored,
-		// so activate cannot kill it.
-		m_overlay.DOFade(0.0f, 0.25f).OnComplete(() =>
+		// The overlay is deactivated only after the fade-out finishes; this tween is stored,
+		// so activate completes it before showing the overlay again.
+		m_overlayTween = m_overlay.DOFade(0.0f, 0.25f).OnComplete(() =>
 		{
 			m_overlay.gameObject.SetActive(false);
 		});
