@@ -109,6 +109,8 @@ public class SolvavanAccountScreen : CnCView
         m_dataController.playerData.solvavanAccountData.email               = m_login.m_emailField.m_inputField.text;
         m_dataController.playerData.solvavanAccountData.password            = m_login.m_passwordField.m_inputField.text;
     
+        m_dataController.LoadComplete        -= OnLoginSuccessful;
+        m_dataController.Error       -= OnPlayFabError;
         m_dataController.LoadComplete        += OnLoginSuccessful;
         m_dataController.Error       += OnPlayFabError;
         m_dataController.LoginSolvavanAccount();
