@@ -109,6 +109,10 @@ public class Spawner : MonoBehaviour {
 				}
 			}
 
+			if (!m_usesFloorCountSettings && m_neverSpawnInSamePosition && !m_locationsFilled.Contains(false)) {
+				return;
+			}
+
 			spawnEntity();
 		}
 	}
@@ -210,10 +214,9 @@ public class Spawner : MonoBehaviour {
 		--m_currentCount;
 		if (m_usesFloorCountSettings) {
 			m_floorCounts[p_entity.getFloor()]--;
-			// The entity is removed from its floor list only in floor-count mode.
-			m_entitiesByFloor[p_entity.getFloor()].Remove(p_entity);
 			reevaluateFloorFullness();
 		}
+		m_entitiesByFloor[p_entity.getFloor()].Remove(p_entity);
 
 		if (m_neverSpawnInSamePosition) {
 			// The slot is freed by matching positions, so an entity that has moved off its point
@@ -236,7 +239,8 @@ public class Spawner : MonoBehaviour {
 		}
 
 		for (int i = 0; i < m_entitiesByFloor.Count; i++) {
-			for (int j = 0; j < m_entitiesByFloor[i].Count; j++) {
+			// Backwards, since a death removes the entity from its floor list.
+			for (int j = m_entitiesByFloor[i].Count - 1; j >= 0; j--) {
 				m_entitiesByFloor[i][j].OnDeath(null, null);
 			}
 		}
