@@ -150,7 +150,7 @@ public class Spider : EnemyEntity {
 					if (m_jumpDir.x > 0) {
 						this.rotation = 90;
 					} else {
-						this.rotation = 180;
+						this.rotation = 270;
 					}
 				}
 			}
