@@ -99,13 +99,14 @@ public class TorchflyLantern : FireflyLantern
 
 		if (m_shooting)
 		{
-			// m_shootTimer is never reset after a shot, so once it hits zero every remaining shot
-			// in the volley fires on consecutive frames.
+			// m_shootTimer is reset after each shot, so shots in a volley are spaced by
+			// DELAY_BETWEEN_SHOTS.
 			m_shootTimer -= p_deltaTime;
 
 			if (m_shootTimer <= 0.0f)
 			{
 				shoot();
+				m_shootTimer = DELAY_BETWEEN_SHOTS;
 
 				m_shotsFired++;
 				if (m_shotsFired >= m_numShots)
