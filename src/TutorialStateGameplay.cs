@@ -202,10 +202,10 @@ public class TutorialStateGameplay : CnCState
         {
             if(player.health.currentHealth <= 0 && player.health.currentArmor <= 0)
             {
-                // On death the state changes and the loop ends, but the coroutine goes on into the
-                // boss scene below.
+                // On death the state changes and the coroutine ends here, skipping the boss scene
+                // below.
                 m_stateController.changeState(StateDefinition.GAME_CONTINUE);
-                break;
+                yield break;
             }
             yield return null;
         }
