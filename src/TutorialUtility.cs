@@ -32,6 +32,7 @@ public class TutorialUtility : CnCView
 
 		m_selectionRect.gameObject.SetActive (true);
 		m_selectionRect.anchoredPosition = p_point * m_viewController.pixelsPerUnit;
+		m_selectionRect.sizeDelta = p_size;
 
 		m_selectBracket.color = ColorUtils.ToColor ("#ffee6b");
 	}
