@@ -31,6 +31,8 @@ public class CharmMenuTests : MenuTest
         PlayerData save = withMollisAt(2, GDEItemKeys.Charm_clashCharm);
         save.souls = 5000;
         save.ectoplasm = 2000;
+        // A page saved past the charms there are now opens on the last page.
+        save.charmMenuData.currentPage = 9;
         FlashlightScreen screen = start(save);
         EquipCharmSlotContainer equipped = screen.m_charmContainer;
         CharmMenu menu = equipped.m_charmMenu;
@@ -38,6 +40,7 @@ public class CharmMenuTests : MenuTest
 
         equipped.m_equipToggle.isOn = true;
         run(1f);
+        Assert.Equal((menu.m_charmSlotHolder.GetComponentsInChildren<CharmSlot>().Length + 3) / 4 - 1, playerData.charmMenuData.currentPage);
         slotOf(menu, GDEItemKeys.Charm_resistanceCharm).selectToggle.isOn = true;
         click(details.m_purchaseButton);
         Assert.Equal(4000, playerData.souls);

@@ -35,6 +35,9 @@ public class DailyChallengeTests : MenuTest
         }
         run(2f);
 
+        // The first claim asks for notifications; accepted, the sale's end is announced six hours ahead.
+        click(view<GenericPopupChoice>(ViewDefinition.GENERIC_POPUP_CHOICE).m_continueButton);
+        EasyMobile.Notifications.GetPendingLocalNotifications(x => Assert.Equal(new DateTime(playerData.launchSaleData.timeLeft).AddHours(-6), x.Single(n => n.content.title == "Launch Sale Ending!").nextTriggerDate, TimeSpan.FromSeconds(1)));
         Assert.Equal(souls, playerData.souls);
         Assert.Equal(ectoplasm, playerData.ectoplasm);
         Assert.Equal("0 CHALLENGES REMAINING", popup.m_challengesRemainingLabel.text);

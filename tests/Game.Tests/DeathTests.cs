@@ -64,6 +64,8 @@ public class DeathTests : RunTest
         Assert.False(screen.m_reviveWithRewardedAdsButton.gameObject.activeSelf);
         runUntil(() => screen.m_doubleSoulsPopup.gameObject.activeSelf, 10f);
         run(1.1f);
+        // The bar ends at level 1's 250, the xp that level 1 takes below.
+        Assert.Equal(250f, screen.m_experienceBar.m_xpBar.maxValue);
         // The game over counts the run's souls, not the player's.
         Assert.Equal("500", screen.m_soulsEarnedCounter.m_soulAmountLabel.text);
         screen.m_doubleSoulsButton.onClick.Invoke();

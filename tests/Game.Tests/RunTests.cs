@@ -111,6 +111,8 @@ public class RunTests : RunTest
         runUntil(LEVEL_SELECT);
         picker = view<LevelSelectMenu>(ViewDefinition.LEVEL_SELECT);
         Assert.Equal("HAUNTED ROOM", picker.m_bannerLabel.text);
+        // Opened on the first room, there is no way further left.
+        Assert.False(picker.m_cycleLeftButton.gameObject.activeSelf);
         picker.m_cycleRightButton.onClick.Invoke();
         Assert.Equal(("HELL ROOM", 1), (picker.m_bannerLabel.text, save.levelSelectMenuData.currentLevelIndex));
         picker.m_playButton.onClick.Invoke();
