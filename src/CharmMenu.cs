@@ -197,7 +197,7 @@ public class CharmMenu : ViewComponent
 		m_charmSlotHolder.sizeDelta = new Vector2(xSize, m_charmSlotHolder.sizeDelta.y);
 
 		//Create all of the slots
-		int i2 = 0;
+		int slotsOnPage = 0;
         m_charmSlots.Clear();
 
         for (int i = 0; i < charms.Count; i++)
@@ -207,11 +207,11 @@ public class CharmMenu : ViewComponent
                 continue;
             }
 			//for parent layout group spacing
-            if (i2 == SLOTS_PER_PAGE)
+            if (slotsOnPage == SLOTS_PER_PAGE)
             {
                 RectTransform separator = UnityEngine.Object.Instantiate(m_charmSpacingPrefab);
                 separator.SetParent(m_charmSlotHolder, false);
-                i2 = 0;
+                slotsOnPage = 0;
             }
             
             RectTransform charmSlot = UnityEngine.Object.Instantiate(m_charmSlotPrefab.transform as RectTransform);
@@ -229,7 +229,7 @@ public class CharmMenu : ViewComponent
             // Every draggable gets the same list of equipment containers as drop targets.
             draggableCharm.setDragElements(m_charmDragArea, dragContainers);
 
-            i2++;
+            slotsOnPage++;
 		}
 
 		animateToCurrentPage();
@@ -398,12 +398,12 @@ public class CharmMenu : ViewComponent
 		//Can't have the selected toggle to be off
 		m_charmToggleGroup.allowSwitchOff = false;
 
-		int id = m_charmSlots.IndexOf(p_slot);
+		int slotIndex = m_charmSlots.IndexOf(p_slot);
 		PlayerData playerData = m_dataController.playerData;
-		if (id > -1)
+		if (slotIndex > -1)
 		{
 			// Stores the position within the page: slot 6 gives 2.
-			playerData.charmMenuData.currentCharmIndex = id % SLOTS_PER_PAGE;
+			playerData.charmMenuData.currentCharmIndex = slotIndex % SLOTS_PER_PAGE;
 		}
 		else
 		{

@@ -193,14 +193,14 @@ public class FireflyLantern : FlashlightEntity
     /// <summary>
     /// With sin for x and cos for y, angle 0 is straight up and angles grow clockwise.
     /// </summary>
-    private Vector3          GetCirclePointXY(Vector3 c, float radius, int a)
+    private Vector3          GetCirclePointXY(Vector3 center, float radius, int a)
     {
-        float b = a;
-        Vector3 p;
-        p.x = c.x + radius * Mathf.Sin(b * Mathf.Deg2Rad);
-        p.y = c.y + radius * Mathf.Cos(b * Mathf.Deg2Rad);
-        p.z = c.z;
-        return p;
+        float ang = a;
+        Vector3 pos;
+        pos.x = center.x + radius * Mathf.Sin(ang * Mathf.Deg2Rad);
+        pos.y = center.y + radius * Mathf.Cos(ang * Mathf.Deg2Rad);
+        pos.z = center.z;
+        return pos;
     }
 
     public void              destroyOrbs()

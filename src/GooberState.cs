@@ -50,8 +50,8 @@ public class GooberThinkState : GooberState {
 			} else if (floorIndex == 3) {
 				floorIndex--;
 			} else {
-				int up = Random.Range (0, 2) > 0 ? 1 : -1;
-				floorIndex += up;
+				int floorStep = Random.Range (0, 2) > 0 ? 1 : -1;
+				floorIndex += floorStep;
 			}
 
 			targetFloorPos = new Vector2 (Random.Range(-1.5f, 1.5f), m_gameController.currentRoom.getFloorYPos (floorIndex));

@@ -224,7 +224,7 @@ public class IAPScreen : CnCView {
 	}
 
 	private void transitionIn() {
-		Vector2 screenRect = m_viewController.targetScreenSize;
+		Vector2 screenSize = m_viewController.targetScreenSize;
 
 		m_background.fade(0f, 1f, 1f);
 
@@ -235,7 +235,7 @@ public class IAPScreen : CnCView {
 		Vector2 idealButtlerPosition = m_butler.anchoredPosition;
 		// The butler starts one full height below the bottom of the screen and rises to the
 		// position set in the layout.
-		m_butler.anchoredPosition = new Vector2(idealButtlerPosition.x, -screenRect.y - m_butler.sizeDelta.y);
+		m_butler.anchoredPosition = new Vector2(idealButtlerPosition.x, -screenSize.y - m_butler.sizeDelta.y);
 		m_butler.DOAnchorPos(idealButtlerPosition, 1f).SetEase(Ease.OutBack).OnComplete(() => {
 			// The bob starts from the position reached on arrival and loops forever: 5 units up
 			// and back every 2 s each way. transitionOut kills it by target.
@@ -243,7 +243,7 @@ public class IAPScreen : CnCView {
 		});
 
 		Vector2 idealButtlerShadowPosition = m_butlerShadow.anchoredPosition;
-		m_butlerShadow.anchoredPosition = new Vector2(idealButtlerShadowPosition.x, -screenRect.y - m_butlerShadow.sizeDelta.y);
+		m_butlerShadow.anchoredPosition = new Vector2(idealButtlerShadowPosition.x, -screenSize.y - m_butlerShadow.sizeDelta.y);
 		m_butlerShadow.DOAnchorPos(idealButtlerShadowPosition, 1f).SetDelay(0.1f).SetEase(Ease.OutBack).OnComplete(() => {
 			m_butlerShadowIdle = m_butlerShadow.DOAnchorPosY(m_butlerShadow.anchoredPosition.y + 5f, 2f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
 		});
@@ -251,7 +251,7 @@ public class IAPScreen : CnCView {
 		Vector2 idealMoveablePosition = m_currentCart.anchoredPosition;
 		// The page enters from past the right edge, and transitionOut sends it off past the left
 		// edge.
-		m_currentCart.anchoredPosition = new Vector2(screenRect.x + m_currentCart.sizeDelta.x, idealMoveablePosition.y);
+		m_currentCart.anchoredPosition = new Vector2(screenSize.x + m_currentCart.sizeDelta.x, idealMoveablePosition.y);
 		m_currentCart.DOAnchorPos(idealMoveablePosition, 1f).SetDelay(0.15f).SetEase(Ease.OutBack);
 
 		Vector2 dialogueBoxSize = m_dialogueBox.sizeDelta;

@@ -150,8 +150,8 @@ public class MainMenuHud : CnCView
 	private void initializeHeartContainers()
 	{
 		PlayerData playerData = m_dataController.playerData;
-		int num = 0;
-		int num2 = 0;
+		int charmHearts = 0;
+		int charmSoulHearts = 0;
 		FlashlightState flashlightState = playerData.getFlashlightState(playerData.currentFlashlight);
 		for (int i = 0; i < flashlightState.charms.Count; i++)
 		{
@@ -164,14 +164,14 @@ public class MainMenuHud : CnCView
 				return;
 			}
 			GameDataEditor.GDECharmUpgradesData charmUpgradeData = CharmUtils.getCharmUpgradeData(charmState.id, charmState.level);
-			num += charmUpgradeData.heartsModifier;
-			num2 += charmUpgradeData.soulHeartModifier;
+			charmHearts += charmUpgradeData.heartsModifier;
+			charmSoulHearts += charmUpgradeData.soulHeartModifier;
 		}
 		m_healthData = default(HealthData);
 		// Values count quarter-hearts: 3 base hearts plus 1 from charms gives maxHealth 16.
-		m_healthData.maxHealth = (playerData.heartData.hearts + num) * 4;
+		m_healthData.maxHealth = (playerData.heartData.hearts + charmHearts) * 4;
 		m_healthData.currentHealth = m_healthData.maxHealth;
-		m_healthData.currentArmor = (playerData.heartData.soulHearts + num2) * 4;
+		m_healthData.currentArmor = (playerData.heartData.soulHearts + charmSoulHearts) * 4;
 		m_heartContainer.updateHealth(m_healthData);
 	}
 
@@ -212,23 +212,23 @@ public class MainMenuHud : CnCView
 	public void doDamage()
 	{
 		initDebugHealthData();
-		int num = m_damageAmount;
+		int damageLeft = m_damageAmount;
 		// Armor absorbs damage first; any excess carries over to health, e.g. armor 2 and damage 5
 		// leaves 3 for health.
 		if (debugHealthData.currentArmor > 0)
 		{
-			debugHealthData.currentArmor -= num;
+			debugHealthData.currentArmor -= damageLeft;
 			if (debugHealthData.currentArmor < 0)
 			{
-				num = Mathf.Abs(debugHealthData.currentArmor);
+				damageLeft = Mathf.Abs(debugHealthData.currentArmor);
 				debugHealthData.currentArmor = 0;
 			}
 			else
 			{
-				num = 0;
+				damageLeft = 0;
 			}
 		}
-		debugHealthData.currentHealth -= num;
+		debugHealthData.currentHealth -= damageLeft;
 		if (debugHealthData.currentHealth <= 0)
 		{
 			Debug.Log("Character dead");

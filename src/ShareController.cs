@@ -124,11 +124,11 @@ public class ShareController : CnCController
 #endif
         }
 
-        Sprite t_colon = m_font.GetSprite(t_text[0].ToString());
+        Sprite t_firstGlyph = m_font.GetSprite(t_text[0].ToString());
 
-        int t_width = (int)t_colon.textureRect.width * (t_text.Length + 1);
+        int t_width = (int)t_firstGlyph.textureRect.width * (t_text.Length + 1);
         int t_position_y = 27;
-        int t_position_x = m_shareTexture.width/2 - t_width / 2 + (int)(t_colon.textureRect.width / 2f);
+        int t_position_x = m_shareTexture.width/2 - t_width / 2 + (int)(t_firstGlyph.textureRect.width / 2f);
 
         Color t_color = Color.white;
         int y_index = t_position_y;
@@ -159,9 +159,9 @@ public class ShareController : CnCController
     {
         string t_text = p_soulCount.ToString();
 
-        Sprite t_zero = m_font.GetSprite(t_text[0].ToString());
+        Sprite t_firstGlyph = m_font.GetSprite(t_text[0].ToString());
 
-        int t_width = (int)t_zero.textureRect.width * (t_text.Length + 1);
+        int t_width = (int)t_firstGlyph.textureRect.width * (t_text.Length + 1);
         int t_position_y = 27;
         int t_position_x = m_shareTexture.width/2 - t_width / 2;
 

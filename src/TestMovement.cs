@@ -107,13 +107,12 @@ public class TestMovement : MonoBehaviour
     // The XZ Circle portion
     Vector3 GetCirclePointXZ(Vector3 center, float radius, int a)
     {
-        // Despite the name this value is in degrees; it is converted with Deg2Rad below.
-        float angleInRadians = a;
+        float angleInDegrees = a;
 
         Vector3 pos;
-        pos.x = center.x + radius * Mathf.Sin(angleInRadians * Mathf.Deg2Rad);
+        pos.x = center.x + radius * Mathf.Sin(angleInDegrees * Mathf.Deg2Rad);
         pos.y = center.y;
-        pos.z = center.z + radius * Mathf.Cos(angleInRadians * Mathf.Deg2Rad);
+        pos.z = center.z + radius * Mathf.Cos(angleInDegrees * Mathf.Deg2Rad);
         return pos;
     }
 
@@ -163,12 +162,12 @@ public class TestMovement : MonoBehaviour
     // The YZ Circle portion
     Vector3 GetCirclePointYZ(Vector3 center, float radius, int a)
     {
-        float angleInRadians = a;
+        float angleInDegrees = a;
 
         Vector3 pos;
         pos.x = center.x;
-        pos.y = center.y + radius * Mathf.Sin(angleInRadians * Mathf.Deg2Rad);
-        pos.z = center.z + radius * Mathf.Cos(angleInRadians * Mathf.Deg2Rad);
+        pos.y = center.y + radius * Mathf.Sin(angleInDegrees * Mathf.Deg2Rad);
+        pos.z = center.z + radius * Mathf.Cos(angleInDegrees * Mathf.Deg2Rad);
         return pos;
     }
 
@@ -218,11 +217,11 @@ public class TestMovement : MonoBehaviour
     // The XY Circle portion
     Vector3 GetCirclePointXY(Vector3 center, float radius, int a)
     {
-        float angleInRadians = a;
+        float angleInDegrees = a;
 
         Vector3 pos;
-        pos.x = center.x + radius * Mathf.Sin(angleInRadians * Mathf.Deg2Rad);
-        pos.y = center.y + radius * Mathf.Cos(angleInRadians * Mathf.Deg2Rad);
+        pos.x = center.x + radius * Mathf.Sin(angleInDegrees * Mathf.Deg2Rad);
+        pos.y = center.y + radius * Mathf.Cos(angleInDegrees * Mathf.Deg2Rad);
         pos.z = center.z;
         return pos;
     }
