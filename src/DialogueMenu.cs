@@ -159,16 +159,16 @@ public class DialogueMenu : ViewComponent {
 		m_finished = false;
 		m_holdDialogueOpen = false;
 
-		string m_messageText = string.Format("Molli got +{0} SOULS AND +{1} ECTOPLASM!", p_souls, p_ectoplasm);
-		openInfoBubble(m_messageText);
+		string messageText = string.Format("Molli got +{0} SOULS AND +{1} ECTOPLASM!", p_souls, p_ectoplasm);
+		openInfoBubble(messageText);
 
 		m_gameController.gameState.totalSoulsCollected += p_souls;
-		SoulCounterView m_soulCounter = FindObjectOfType<SoulCounterView>();
-		m_soulCounter.createRewardFlow(p_souls, m_gameController.gameState.totalSoulsCollected, p_handPosition, true);
+		SoulCounterView soulCounter = FindObjectOfType<SoulCounterView>();
+		soulCounter.createRewardFlow(p_souls, m_gameController.gameState.totalSoulsCollected, p_handPosition, true);
 
 		m_gameController.gameState.totalEctoplasmCollected += p_ectoplasm;
-		EctoplasmCounterView m_ectoplasmCounter = FindObjectOfType<EctoplasmCounterView>();
-		m_ectoplasmCounter.createRewardFlow(p_ectoplasm, m_gameController.gameState.totalEctoplasmCollected, p_handPosition, true);
+		EctoplasmCounterView ectoplasmCounter = FindObjectOfType<EctoplasmCounterView>();
+		ectoplasmCounter.createRewardFlow(p_ectoplasm, m_gameController.gameState.totalEctoplasmCollected, p_handPosition, true);
 
 		m_dataController.save();
 	}
@@ -181,13 +181,13 @@ public class DialogueMenu : ViewComponent {
 		m_finished = false;
 		m_holdDialogueOpen = false;
 
-		GDECharmData m_charmData = new GDECharmData(p_charm);
-		string m_messageText = string.Format("Molli got the {0}!", m_charmData.name.ToUpper());
-		openInfoBubble(m_messageText);
+		GDECharmData charmData = new GDECharmData(p_charm);
+		string messageText = string.Format("Molli got the {0}!", charmData.name.ToUpper());
+		openInfoBubble(messageText);
 
-		CharmState m_charmState = m_dataController.playerData.charmData.getCharmState(p_charm);
-		m_charmState.purchased = true;
-		m_charmState.hidden = false;
+		CharmState charmState = m_dataController.playerData.charmData.getCharmState(p_charm);
+		charmState.purchased = true;
+		charmState.hidden = false;
 
 		m_dataController.save();
 	}
@@ -196,13 +196,13 @@ public class DialogueMenu : ViewComponent {
 		m_finished = false;
 		m_holdDialogueOpen = false;
 
-		GDEFlashlightData m_flashlightData = new GDEFlashlightData(p_flashlight);
-		string m_messageText = string.Format("Molli got {0}!", m_flashlightData.name.ToUpper());
-		openInfoBubble(m_messageText);
+		GDEFlashlightData flashlightData = new GDEFlashlightData(p_flashlight);
+		string messageText = string.Format("Molli got {0}!", flashlightData.name.ToUpper());
+		openInfoBubble(messageText);
 
-		FlashlightState m_flashlightState = m_dataController.playerData.getFlashlightState(p_flashlight);
-		m_flashlightState.purchased = true;
-		m_flashlightState.locked = false;
+		FlashlightState flashlightState = m_dataController.playerData.getFlashlightState(p_flashlight);
+		flashlightState.purchased = true;
+		flashlightState.locked = false;
 
 		m_dataController.save();
 	}
@@ -210,18 +210,18 @@ public class DialogueMenu : ViewComponent {
 	protected void openDialogueSpeechBubble() {
 		// The bubble is placed from the character's world position in pixels. It starts 10 px left
 		// of and below where it will rest, and the Append below slides it into place.
-		float m_controlHeight = m_character.position.y * m_viewController.pixelsPerUnit + m_dialogueSpeechRect.sizeDelta.y;
-		Vector2 m_targetPos = new Vector2(0f, m_controlHeight - m_viewController.pixelOffset);
-		m_dialogueSpeechRect.anchoredPosition = new Vector2(-10f, m_controlHeight - 10f);
+		float controlHeight = m_character.position.y * m_viewController.pixelsPerUnit + m_dialogueSpeechRect.sizeDelta.y;
+		Vector2 targetPos = new Vector2(0f, controlHeight - m_viewController.pixelOffset);
+		m_dialogueSpeechRect.anchoredPosition = new Vector2(-10f, controlHeight - 10f);
 
 		// The tail sits one tail width behind the character on the facing side. For example, at x
 		// = 2, 16 pixels per unit, and dialogueFaceDir = 1, that is 32 - 18 = 14.
-		float m_targetTailPos = m_character.position.x * m_viewController.pixelsPerUnit - m_character.dialogueFaceDir * SPEECH_BUBBLE_TAIL_WIDTH;
-		m_dialogueTail.anchoredPosition = new Vector2(m_targetTailPos, 0f);
+		float targetTailPos = m_character.position.x * m_viewController.pixelsPerUnit - m_character.dialogueFaceDir * SPEECH_BUBBLE_TAIL_WIDTH;
+		m_dialogueTail.anchoredPosition = new Vector2(targetTailPos, 0f);
 		// A scale of -1 in x mirrors the tail when the character faces the other way.
 		m_dialogueTail.localScale = new Vector3(m_character.dialogueFaceDir, 1f, 1f);
 
-		m_dialogueBubble.anchoredPosition = new Vector2(m_targetTailPos, SPEECH_BUBBLE_Y_POS);
+		m_dialogueBubble.anchoredPosition = new Vector2(targetTailPos, SPEECH_BUBBLE_Y_POS);
 		m_dialogueBubble.sizeDelta = new Vector2(SPEECH_BUBBLE_MIN_SIZE, m_dialogueBubble.sizeDelta.y);
 
 		m_dialogueTitleContainer.anchoredPosition = Vector2.zero;
@@ -229,46 +229,46 @@ public class DialogueMenu : ViewComponent {
 
 		m_currentDialogue = m_dialogueText;
 		m_dialogueText.text = string.Empty;
-		m_dialogueTitle.text = this.m_dialogue.title;
+		m_dialogueTitle.text = m_dialogue.title;
 		m_dialogueSpeechCanvas.alpha = 1f;
 
 		// Paragraphs are separated by ';' and line breaks are removed first. Empty pieces, such as
 		// one after a trailing ';', are dropped, so an empty or all-';' dialogue leaves zero
 		// paragraphs.
-		string m_dialogue = this.m_dialogue.dialogue.Replace(Environment.NewLine, string.Empty);
+		string dialogueText = m_dialogue.dialogue.Replace(Environment.NewLine, string.Empty);
 
 		m_currentParagraph = 0;
-		List<string> m_dialogueParagraphs = m_dialogue.Split(';').ToList();
-		m_dialogueParagraphs.RemoveAll(string.IsNullOrEmpty);
-		this.m_dialogueParagraphs = m_dialogueParagraphs.ToArray();
+		List<string> paragraphs = dialogueText.Split(';').ToList();
+		paragraphs.RemoveAll(string.IsNullOrEmpty);
+		m_dialogueParagraphs = paragraphs.ToArray();
 
-		Sequence m_sequence = DOTween.Sequence();
+		Sequence sequence = DOTween.Sequence();
 
 		// The slide, bubble move and widening all run together; the title fades in only after
 		// them.
-		m_sequence.Append(
+		sequence.Append(
 			m_dialogueSpeechRect
-				.DOAnchorPos(m_targetPos, 0.25f)
+				.DOAnchorPos(targetPos, 0.25f)
 				.SetEase(Ease.OutBack)
 		);
 
-		m_sequence.Join(
+		sequence.Join(
 			m_dialogueBubble
 				.DOAnchorPosX(1f, 0.5f)
 				.SetEase(Ease.OutBack)
 		);
 
-		m_sequence.Join(
+		sequence.Join(
 			m_dialogueBubble
 				.DOSizeDelta(new Vector2(SPEECH_BUBBLE_TARGET_WIDTH, m_dialogueBubble.sizeDelta.y), 0.5f)
 				.SetEase(Ease.OutBack)
 		);
 
-		m_sequence.Append(
+		sequence.Append(
 			m_dialogueTitleCanvas.DOFade(1f, 0.25f)
 		);
 
-		m_sequence.OnComplete(OnTalkBubbleCompleteAnimationIn);
+		sequence.OnComplete(OnTalkBubbleCompleteAnimationIn);
 	}
 
 	void OnTalkBubbleCompleteAnimationIn() {
@@ -323,9 +323,9 @@ public class DialogueMenu : ViewComponent {
 	/// after INFO_WAIT_TIME.
 	/// </summary>
 	protected void openInfoBubble(string p_message) {
-		Vector2 m_originalPosition = m_infoOriginalPosition;
-		m_infoContainerRect.anchoredPosition = m_originalPosition - Vector2.up * m_infoContainerRect.sizeDelta.y;
-		m_infoContainerRect.DOAnchorPos(m_originalPosition, 0.5f).SetEase(Ease.OutBack);
+		Vector2 originalPosition = m_infoOriginalPosition;
+		m_infoContainerRect.anchoredPosition = originalPosition - Vector2.up * m_infoContainerRect.sizeDelta.y;
+		m_infoContainerRect.DOAnchorPos(originalPosition, 0.5f).SetEase(Ease.OutBack);
 		m_infoCanvas.alpha = 1f;
 		m_infoLabel.text = p_message;
 
@@ -335,21 +335,21 @@ public class DialogueMenu : ViewComponent {
 	}
 
 	protected void openInfoBubble() {
-		Vector2 m_originalPosition = m_infoOriginalPosition;
-		m_infoContainerRect.anchoredPosition = m_originalPosition - Vector2.up * 40f;
-		m_infoContainerRect.DOAnchorPos(m_originalPosition, 0.5f).SetEase(Ease.OutBack);
+		Vector2 originalPosition = m_infoOriginalPosition;
+		m_infoContainerRect.anchoredPosition = originalPosition - Vector2.up * 40f;
+		m_infoContainerRect.DOAnchorPos(originalPosition, 0.5f).SetEase(Ease.OutBack);
 		m_infoCanvas.alpha = 1f;
 
 		// The dialogue text is used as a format string, with {0} replaced by the charm's name. The
 		// value "none" means that no charm or item applies.
 		if (!m_dialogue.charm.Equals("none")) {
-			GDECharmData m_charmData = new GDECharmData(m_dialogue.charm);
-			m_infoLabel.text = string.Format(m_dialogue.dialogue, m_charmData.name);
+			GDECharmData charmData = new GDECharmData(m_dialogue.charm);
+			m_infoLabel.text = string.Format(m_dialogue.dialogue, charmData.name);
 		} else if (!m_dialogue.item.Equals("none")) {
 			m_infoLabel.text = string.Format(m_dialogue.dialogue, "PEPPERMINT OF SOULS");
-			CharmState m_charmState = m_dataController.playerData.charmData.getCharmState(GDEItemKeys.Charm_peppermintOfSouls);
-			m_charmState.purchased = true;
-			m_charmState.hidden = false;
+			CharmState charmState = m_dataController.playerData.charmData.getCharmState(GDEItemKeys.Charm_peppermintOfSouls);
+			charmState.purchased = true;
+			charmState.hidden = false;
 		} else {
 			m_infoLabel.text = m_dialogue.dialogue;
 		}
@@ -361,9 +361,9 @@ public class DialogueMenu : ViewComponent {
 		// The drop target is measured from the current position, so closing in the middle of the
 		// slide-in lands short. OnComplete snaps the container back to its original spot for the
 		// next open.
-		Vector2 m_targetPosition = m_infoContainerRect.anchoredPosition - Vector2.up * m_infoContainerRect.sizeDelta.y;
+		Vector2 targetPosition = m_infoContainerRect.anchoredPosition - Vector2.up * m_infoContainerRect.sizeDelta.y;
 		m_infoContainerRect
-			.DOAnchorPos(m_targetPosition, 0.5f)
+			.DOAnchorPos(targetPosition, 0.5f)
 			.SetEase(Ease.InBack)
 			.SetDelay(1f).OnComplete(delegate {
 				m_infoCanvas.alpha = 0f;
@@ -376,11 +376,11 @@ public class DialogueMenu : ViewComponent {
 	}
 
 	protected void openBunberDialogue() {
-		string m_dialogue = this.m_dialogue.dialogue.Replace(Environment.NewLine, string.Empty);
+		string dialogueText = m_dialogue.dialogue.Replace(Environment.NewLine, string.Empty);
 		m_currentParagraph = 0;
-		List<string> m_dialogueParagraphs = m_dialogue.Split(';').ToList();
-		m_dialogueParagraphs.RemoveAll(string.IsNullOrEmpty);
-		this.m_dialogueParagraphs = m_dialogueParagraphs.ToArray();
+		List<string> paragraphs = dialogueText.Split(';').ToList();
+		paragraphs.RemoveAll(string.IsNullOrEmpty);
+		m_dialogueParagraphs = paragraphs.ToArray();
 
 		m_currentDialogue = m_bunberLabel;
 		m_currentDialogue.text = string.Empty;
@@ -389,7 +389,7 @@ public class DialogueMenu : ViewComponent {
 
 		// The text is set while the fade has only just started, so the paragraph shows as the
 		// panel fades in. As with the speech bubble, at least one paragraph is required.
-		m_currentDialogue.text = this.m_dialogueParagraphs[m_currentParagraph];
+		m_currentDialogue.text = m_dialogueParagraphs[m_currentParagraph];
 		m_currentDialogue.pageToDisplay = 1;
 
 		m_nextDialogue.gameObject.SetActive(true);

@@ -87,22 +87,22 @@ public class EndingCutscene : CnCView {
 		m_cutscene.setScene(0, Cutscene.AnchorMode.MIDDLE_CENTER, Cutscene.Transition.FADE_IN);
 		m_cutscene.startTypingDialogue(new GameDataEditor.GDEDialogueData(GameDataEditor.GDEItemKeys.Dialogue_endingCutscene_1));
 
-		GameObject m_backgroundObj = m_cutscene.currentDisplay.m_assets[0];
-		RectTransform m_backgroundRect = m_backgroundObj.transform as RectTransform;
-		GameObject m_kingObj = m_cutscene.currentDisplay.m_assets[1];
-		RectTransform m_kingRect = m_kingObj.transform as RectTransform;
+		GameObject backgroundObj = m_cutscene.currentDisplay.m_assets[0];
+		RectTransform backgroundRect = backgroundObj.transform as RectTransform;
+		GameObject kingObj = m_cutscene.currentDisplay.m_assets[1];
+		RectTransform kingRect = kingObj.transform as RectTransform;
 
-		Vector2 m_targetBackgroundPos = m_backgroundRect.anchoredPosition;
-		Vector2 m_targetKingPos = m_kingRect.anchoredPosition;
+		Vector2 targetBackgroundPos = backgroundRect.anchoredPosition;
+		Vector2 targetKingPos = kingRect.anchoredPosition;
 
 		// The background starts a quarter of its width to the left and the king starts half his
 		// width in from the right edge. Both pan to the positions laid out in the scene over 8 s.
-		m_backgroundRect.anchoredPosition = new Vector2(-m_backgroundRect.sizeDelta.x * 0.25f, 0f);
-		m_kingRect.anchoredPosition = new Vector2(m_cutscene.displaySize.x - m_kingRect.sizeDelta.x * 0.5f, m_kingRect.anchoredPosition.y);
+		backgroundRect.anchoredPosition = new Vector2(-backgroundRect.sizeDelta.x * 0.25f, 0f);
+		kingRect.anchoredPosition = new Vector2(m_cutscene.displaySize.x - kingRect.sizeDelta.x * 0.5f, kingRect.anchoredPosition.y);
 
 		const float m_panDuration = 8f;
-		m_backgroundRect.DOAnchorPos(m_targetBackgroundPos, m_panDuration);
-		m_kingRect.DOAnchorPos(m_targetKingPos, m_panDuration);
+		backgroundRect.DOAnchorPos(targetBackgroundPos, m_panDuration);
+		kingRect.DOAnchorPos(targetKingPos, m_panDuration);
 
 		// Each line must be pumped by updateDialogue every frame until it finishes; no other code
 		// advances it here.
@@ -125,9 +125,9 @@ public class EndingCutscene : CnCView {
 			yield return null;
 		}
 
-		WavySprite m_bg = m_cutscene.currentDisplay.m_assets[0].GetComponent<WavySprite>();
+		WavySprite bg = m_cutscene.currentDisplay.m_assets[0].GetComponent<WavySprite>();
 		// Tweens only the alpha of the wave tint and forces RGB to white.
-		DOTween.To(() => m_bg.tint.a, x => m_bg.tint = new Color(1f, 1f, 1f, x), 0f, 2f);
+		DOTween.To(() => bg.tint.a, x => bg.tint = new Color(1f, 1f, 1f, x), 0f, 2f);
 
 		m_cutscene.setScene(1, Cutscene.AnchorMode.MIDDLE_CENTER, Cutscene.Transition.FADE_OUT_IN);
 
@@ -149,11 +149,11 @@ public class EndingCutscene : CnCView {
 		}
 
 		//Mansion
-		GameObject m_sceneObj = m_cutscene.currentDisplay.m_assets[1];
-		Image m_sceneImage = m_sceneObj.GetComponent<Image>();
-		m_sceneObj.SetActive(true);
+		GameObject sceneObj = m_cutscene.currentDisplay.m_assets[1];
+		Image sceneImage = sceneObj.GetComponent<Image>();
+		sceneObj.SetActive(true);
 		// From() makes the image start fully transparent and fade in to the alpha it already had.
-		m_sceneImage.DOFade(0f, 1f).From();
+		sceneImage.DOFade(0f, 1f).From();
 
 		m_cutscene.startTypingDialogue(new GameDataEditor.GDEDialogueData(GameDataEditor.GDEItemKeys.Dialogue_endingCutscene_6));
 
@@ -163,10 +163,10 @@ public class EndingCutscene : CnCView {
 		}
 
 		// Graveyard
-		m_sceneObj = m_cutscene.currentDisplay.m_assets[2];
-		m_sceneImage = m_sceneObj.GetComponent<Image>();
-		m_sceneObj.SetActive(true);
-		m_sceneImage.DOFade(0f, 2f).From();
+		sceneObj = m_cutscene.currentDisplay.m_assets[2];
+		sceneImage = sceneObj.GetComponent<Image>();
+		sceneObj.SetActive(true);
+		sceneImage.DOFade(0f, 2f).From();
 
 		m_cutscene.startTypingDialogue(new GameDataEditor.GDEDialogueData(GameDataEditor.GDEItemKeys.Dialogue_endingCutscene_7));
 
@@ -176,10 +176,10 @@ public class EndingCutscene : CnCView {
 		}
 
 		// Goal
-		m_sceneObj = m_cutscene.currentDisplay.m_assets[3];
-		m_sceneImage = m_sceneObj.GetComponent<Image>();
-		m_sceneObj.SetActive(true);
-		m_sceneImage.DOFade(0f, 2f).From();
+		sceneObj = m_cutscene.currentDisplay.m_assets[3];
+		sceneImage = sceneObj.GetComponent<Image>();
+		sceneObj.SetActive(true);
+		sceneImage.DOFade(0f, 2f).From();
 
 		m_cutscene.startTypingDialogue(new GameDataEditor.GDEDialogueData(GameDataEditor.GDEItemKeys.Dialogue_endingCutscene_8));
 
@@ -205,20 +205,20 @@ public class EndingCutscene : CnCView {
 		yield return new WaitForSeconds(1f);
 
 		// Peppermint
-		GameObject m_whiteOverlay = m_cutscene.currentDisplay.m_assets[7];
-		Image m_whiteOverlayImage = m_whiteOverlay.GetComponent<Image>();
-		m_whiteOverlay.SetActive(true);
+		GameObject whiteOverlay = m_cutscene.currentDisplay.m_assets[7];
+		Image whiteOverlayImage = whiteOverlay.GetComponent<Image>();
+		whiteOverlay.SetActive(true);
 
-		m_sceneObj = m_cutscene.currentDisplay.m_assets[1];
-		m_sceneImage = m_sceneObj.GetComponent<Image>();
-		m_sceneObj.SetActive(true);
+		sceneObj = m_cutscene.currentDisplay.m_assets[1];
+		sceneImage = sceneObj.GetComponent<Image>();
+		sceneObj.SetActive(true);
 
 		m_cutscene.startTypingDialogue(new GameDataEditor.GDEDialogueData(GameDataEditor.GDEItemKeys.Dialogue_endingCutscene_10));
 
 		// A short pause lets the typing start before the white flash begins to fade.
 		yield return new WaitForSeconds(0.06f);
 
-		m_whiteOverlayImage.DOFade(0f, 2f);
+		whiteOverlayImage.DOFade(0f, 2f);
 
 		while (!m_cutscene.finishedDialogue) {
 			m_cutscene.updateDialogue();
@@ -226,10 +226,10 @@ public class EndingCutscene : CnCView {
 		}
 
 		// Mini Game Space
-		m_sceneObj = m_cutscene.currentDisplay.m_assets[2];
-		m_sceneImage = m_sceneObj.GetComponent<Image>();
-		m_sceneObj.SetActive(true);
-		m_sceneImage.DOFade(0f, 1f).From();
+		sceneObj = m_cutscene.currentDisplay.m_assets[2];
+		sceneImage = sceneObj.GetComponent<Image>();
+		sceneObj.SetActive(true);
+		sceneImage.DOFade(0f, 1f).From();
 
 		m_cutscene.startTypingDialogue(new GameDataEditor.GDEDialogueData(GameDataEditor.GDEItemKeys.Dialogue_endingCutscene_11));
 
@@ -239,10 +239,10 @@ public class EndingCutscene : CnCView {
 		}
 
 		// Collecting
-		m_sceneObj = m_cutscene.currentDisplay.m_assets[3];
-		m_sceneImage = m_sceneObj.GetComponent<Image>();
-		m_sceneObj.SetActive(true);
-		m_sceneImage.DOFade(0f, 1f).From();
+		sceneObj = m_cutscene.currentDisplay.m_assets[3];
+		sceneImage = sceneObj.GetComponent<Image>();
+		sceneObj.SetActive(true);
+		sceneImage.DOFade(0f, 1f).From();
 
 		m_cutscene.startTypingDialogue(new GameDataEditor.GDEDialogueData(GameDataEditor.GDEItemKeys.Dialogue_endingCutscene_12));
 
@@ -252,10 +252,10 @@ public class EndingCutscene : CnCView {
 		}
 
 		// Noseblurst
-		m_sceneObj = m_cutscene.currentDisplay.m_assets[4];
-		m_sceneImage = m_sceneObj.GetComponent<Image>();
-		m_sceneObj.SetActive(true);
-		m_sceneImage.DOFade(0f, 1f).From();
+		sceneObj = m_cutscene.currentDisplay.m_assets[4];
+		sceneImage = sceneObj.GetComponent<Image>();
+		sceneObj.SetActive(true);
+		sceneImage.DOFade(0f, 1f).From();
 
 		m_cutscene.startTypingDialogue(new GameDataEditor.GDEDialogueData(GameDataEditor.GDEItemKeys.Dialogue_endingCutscene_13));
 
@@ -265,10 +265,10 @@ public class EndingCutscene : CnCView {
 		}
 
 		// Toilet Bawl
-		m_sceneObj = m_cutscene.currentDisplay.m_assets[5];
-		m_sceneImage = m_sceneObj.GetComponent<Image>();
-		m_sceneObj.SetActive(true);
-		m_sceneImage.DOFade(0f, 1f).From();
+		sceneObj = m_cutscene.currentDisplay.m_assets[5];
+		sceneImage = sceneObj.GetComponent<Image>();
+		sceneObj.SetActive(true);
+		sceneImage.DOFade(0f, 1f).From();
 
 		m_cutscene.startTypingDialogue(new GameDataEditor.GDEDialogueData(GameDataEditor.GDEItemKeys.Dialogue_endingCutscene_14));
 
@@ -278,10 +278,10 @@ public class EndingCutscene : CnCView {
 		}
 
 		// Denture Gaffe
-		m_sceneObj = m_cutscene.currentDisplay.m_assets[6];
-		m_sceneImage = m_sceneObj.GetComponent<Image>();
-		m_sceneObj.SetActive(true);
-		m_sceneImage.DOFade(0f, 1f).From();
+		sceneObj = m_cutscene.currentDisplay.m_assets[6];
+		sceneImage = sceneObj.GetComponent<Image>();
+		sceneObj.SetActive(true);
+		sceneImage.DOFade(0f, 1f).From();
 
 		m_cutscene.startTypingDialogue(new GameDataEditor.GDEDialogueData(GameDataEditor.GDEItemKeys.Dialogue_endingCutscene_15));
 
@@ -301,14 +301,14 @@ public class EndingCutscene : CnCView {
 
 		m_cutscene.startTypingDialogue(new GameDataEditor.GDEDialogueData(GameDataEditor.GDEItemKeys.Dialogue_endingCutscene_16));
 
-		GameObject m_peppermint = m_cutscene.currentDisplay.m_assets[1];
-		RectTransform m_peppermintRect = m_peppermint.transform as RectTransform;
-		Vector2 m_targetPos = m_peppermintRect.anchoredPosition;
+		GameObject peppermint = m_cutscene.currentDisplay.m_assets[1];
+		RectTransform peppermintRect = peppermint.transform as RectTransform;
+		Vector2 targetPos = peppermintRect.anchoredPosition;
 
 		// The peppermint starts one full height below its anchor and rises to its laid-out
 		// position over 5 s.
-		m_peppermintRect.anchoredPosition = new Vector2(0f, -m_peppermintRect.sizeDelta.y);
-		m_peppermintRect.DOAnchorPos(m_targetPos, 5f);
+		peppermintRect.anchoredPosition = new Vector2(0f, -peppermintRect.sizeDelta.y);
+		peppermintRect.DOAnchorPos(targetPos, 5f);
 
 		while (!m_cutscene.finishedDialogue) {
 			m_cutscene.updateDialogue();

@@ -119,10 +119,10 @@ public class MainMenuScreen : CnCView
 		// Pressing N shows a sample challenge notification.
 		if (Input.GetKeyDown(KeyCode.N))
 		{
-			DailyChallengeState p_challenge = new DailyChallengeState();
-			p_challenge.ghostId = "skeleton";
-			p_challenge.maxCount = 80;
-			showChallengeCompleteNotification(p_challenge);
+			DailyChallengeState challenge = new DailyChallengeState();
+			challenge.ghostId = "skeleton";
+			challenge.maxCount = 80;
+			showChallengeCompleteNotification(challenge);
 		}
 	}
 
@@ -136,22 +136,22 @@ public class MainMenuScreen : CnCView
 			m_spawnTimer = 0f;
 			RectTransform rectTransform = UnityEngine.Object.Instantiate(m_batPrefab);
 			rectTransform.SetParent(m_batSpawnParent, worldPositionStays: false);
-			float num = 160f;
+			float areaWidth = 160f;
 			// Bats start just beyond the left edge of a 160-wide area and are removed once past
 			// the right edge plus their own width.
-			float x = 0f - num * 0.5f - rectTransform.sizeDelta.x;
+			float x = 0f - areaWidth * 0.5f - rectTransform.sizeDelta.x;
 			float y = UnityEngine.Random.Range(0f, m_batSpawnParent.sizeDelta.y);
 			rectTransform.anchoredPosition = new Vector2(x, y);
 			m_bats.Add(rectTransform);
 		}
 		// Iterates backwards so RemoveAt does not skip the next bat.
-		for (int num2 = m_bats.Count - 1; num2 > -1; num2--)
+		for (int i = m_bats.Count - 1; i > -1; i--)
 		{
-			m_bats[num2].anchoredPosition += Vector2.right * m_batSpeed * Time.deltaTime;
-			if (m_bats[num2].anchoredPosition.x > 160f + m_bats[num2].sizeDelta.x)
+			m_bats[i].anchoredPosition += Vector2.right * m_batSpeed * Time.deltaTime;
+			if (m_bats[i].anchoredPosition.x > 160f + m_bats[i].sizeDelta.x)
 			{
-				UnityEngine.Object.Destroy(m_bats[num2].gameObject);
-				m_bats.RemoveAt(num2);
+				UnityEngine.Object.Destroy(m_bats[i].gameObject);
+				m_bats.RemoveAt(i);
 			}
 		}
 	}
@@ -209,9 +209,9 @@ public class MainMenuScreen : CnCView
 		m_spawnBats = false;
 		if (m_bats != null)
 		{
-			for (int num = m_bats.Count - 1; num > -1; num--)
+			for (int i = m_bats.Count - 1; i > -1; i--)
 			{
-				UnityEngine.Object.Destroy(m_bats[num].gameObject);
+				UnityEngine.Object.Destroy(m_bats[i].gameObject);
 			}
 			m_bats.Clear();
 		}

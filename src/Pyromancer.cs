@@ -200,11 +200,11 @@ public class Pyromancer : EnemyEntity
                         m_castingTimer = m_delayBetweenCasting;
                         // Below y 0 it shoots upward, otherwise downward.
                         bool attackUp = position.y < 0;
-                        string p_animationName = attackUp ? "attack-up" : "attack";
+                        string animationName = attackUp ? "attack-up" : "attack";
                         Vector2 spawnPoint = attackUp ? m_attackUpSpawnPoint.position : m_attackDownSpawnPoint.position;
                         Vector2 shootDir = attackUp ? Vector2.up: Vector2.down;
 
-                        m_animator.PlayWithOnKeyFrameEvent(p_animationName, (int frame) =>
+                        m_animator.PlayWithOnKeyFrameEvent(animationName, (int frame) =>
                         {
 
                             // The tell shows at frame 16, the skull comes out at frame 19, and

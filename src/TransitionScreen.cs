@@ -40,8 +40,8 @@ public class TransitionScreen : CnCView
 		}
 
 		// Set a random hint.
-		GDEHintData m_data = GDEDataManager.GetRandom<GDEHintData> ();
-		m_hintLabel.text = string.Format ("<color=white>-HINT-</color>\n{0}", m_data.hint);
+		GDEHintData data = GDEDataManager.GetRandom<GDEHintData> ();
+		m_hintLabel.text = string.Format ("<color=white>-HINT-</color>\n{0}", data.hint);
 	}
 
 	/// <summary>
