@@ -50,7 +50,7 @@ public class ApplicationController : Singleton<ApplicationController>
 	{
 		foreach (string sceneObject in SCENE_OBJECTS)
 		{
-			GameObject instance = (GameObject)Instantiate(Resources.Load<GameObject>(sceneObject));
+			GameObject instance = Instantiate(Resources.Load<GameObject>(sceneObject));
 			instance.name = sceneObject;
 			DontDestroyOnLoad(instance);
 		}

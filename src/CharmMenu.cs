@@ -182,7 +182,7 @@ public class CharmMenu : ViewComponent
 		}).ToList();
 
 		//create a page for every 4 charms 
-		m_pages = Mathf.RoundToInt(charms.Count / SLOTS_PER_PAGE);
+		m_pages = charms.Count / SLOTS_PER_PAGE;
 		// Adds a page for a partial one: 10 charms give 2 + 1 = 3 pages, 8 give 2, none give 0.
 		m_pages += charms.Count % SLOTS_PER_PAGE != 0 ? 1 : 0;
 

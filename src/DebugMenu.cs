@@ -37,8 +37,8 @@ public class DebugMenu : MonoBehaviour
   public void initialize()
   {
     m_appController = Singleton<ApplicationController>.Instance;
-    m_gameController = (GameController)m_appController.getController<GameController>();
-    m_dataController = (DataController)m_appController.getController<DataController>();
+    m_gameController = m_appController.getController<GameController>();
+    m_dataController = m_appController.getController<DataController>();
 
     m_gameState = m_gameController.gameState;
     m_player = m_gameController.player;

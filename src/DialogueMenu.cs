@@ -323,9 +323,8 @@ public class DialogueMenu : ViewComponent {
 	/// after INFO_WAIT_TIME.
 	/// </summary>
 	protected void openInfoBubble(string p_message) {
-		Vector2 originalPosition = m_infoOriginalPosition;
-		m_infoContainerRect.anchoredPosition = originalPosition - Vector2.up * m_infoContainerRect.sizeDelta.y;
-		m_infoContainerRect.DOAnchorPos(originalPosition, 0.5f).SetEase(Ease.OutBack);
+		m_infoContainerRect.anchoredPosition = m_infoOriginalPosition - Vector2.up * m_infoContainerRect.sizeDelta.y;
+		m_infoContainerRect.DOAnchorPos(m_infoOriginalPosition, 0.5f).SetEase(Ease.OutBack);
 		m_infoCanvas.alpha = 1f;
 		m_infoLabel.text = p_message;
 
@@ -335,9 +334,8 @@ public class DialogueMenu : ViewComponent {
 	}
 
 	protected void openInfoBubble() {
-		Vector2 originalPosition = m_infoOriginalPosition;
-		m_infoContainerRect.anchoredPosition = originalPosition - Vector2.up * 40f;
-		m_infoContainerRect.DOAnchorPos(originalPosition, 0.5f).SetEase(Ease.OutBack);
+		m_infoContainerRect.anchoredPosition = m_infoOriginalPosition - Vector2.up * 40f;
+		m_infoContainerRect.DOAnchorPos(m_infoOriginalPosition, 0.5f).SetEase(Ease.OutBack);
 		m_infoCanvas.alpha = 1f;
 
 		// The dialogue text is used as a format string, with {0} replaced by the charm's name. The

@@ -162,7 +162,7 @@ public class GameCompleteState : CnCState
     }
 
     // Transition in 
-    m_transitionController.open((Vector2)Vector2.zero, 0.5f);
+    m_transitionController.open(Vector2.zero, 0.5f);
 
     // Close all unnecessary popups
     m_viewController.close(ViewDefinition.GAME_HUD);

@@ -442,7 +442,7 @@ public class GameContinueState : CnCState
     yield return SceneManager.UnloadSceneAsync("Game");
 
     // Transition in 
-    m_transitionController.open((Vector2)Vector2.zero, 0.5f);
+    m_transitionController.open(Vector2.zero, 0.5f);
 
     // Close all unnecessary popups
     m_viewController.close(ViewDefinition.GAME_HUD);

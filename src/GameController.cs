@@ -72,7 +72,7 @@ public class GameController : CnCController
         base.initialize();
 
         m_appController = Singleton<ApplicationController>.Instance;
-        m_prefabController = (PrefabController)m_appController.getController<PrefabController>();
+        m_prefabController = m_appController.getController<PrefabController>();
     }
     #endregion
 
@@ -125,7 +125,7 @@ public class GameController : CnCController
 
     public void setFlashlight(string p_flashlightKey)
     {
-        DataController dataController = (DataController)m_controller.getController<DataController>();
+        DataController dataController = m_controller.getController<DataController>();
         PlayerData playerData = dataController.playerData;
         playerData.lastFlashlight = p_flashlightKey;
 
@@ -456,7 +456,7 @@ public class GameController : CnCController
         // Each room key also needs a matching Entrance_ prefab.
         string path = string.Format("Prefabs/Entrances/Entrance_{0}", m_gameState.currentRoom);
         var prefab = UnityEngine.Resources.Load<GameObject>(path);
-        var go = UnityEngine.Object.Instantiate(prefab) as GameObject;
+        var go = UnityEngine.Object.Instantiate(prefab);
         go.transform.position = new Vector2(-1f, m_currentRoom.getFloorYPos(0));
         m_entranceDoor = go.transform;
 
@@ -527,7 +527,7 @@ public class GameController : CnCController
         }
 
         GDEPickupData pickupData = new GDEPickupData(key);
-        var entity = (PickupEntity)m_currentRoom.spawnEntity<PickupEntity>(pickupData.prefab, true);
+        var entity = m_currentRoom.spawnEntity<PickupEntity>(pickupData.prefab, true);
         if (entity)
         {
             entity.initialize();

@@ -50,12 +50,11 @@ public class HeartContainer : MonoBehaviour
 		}
 
 		//only show up to 10 hearts, for performance
-		HealthData data = p_healthData;
 		// Rounds up to whole hearts, e.g. max health 10 gives 3 hearts and armour 5 gives 2.
-		int hearts = data.maxHealth / 4;
-		hearts += data.maxHealth % 4 > 0 ? 1 : 0;
-		int armor = data.currentArmor / 4;
-		armor += data.currentArmor % 4 > 0 ? 1 : 0;
+		int hearts = p_healthData.maxHealth / 4;
+		hearts += p_healthData.maxHealth % 4 > 0 ? 1 : 0;
+		int armor = p_healthData.currentArmor / 4;
+		armor += p_healthData.currentArmor % 4 > 0 ? 1 : 0;
 
 		int max = hearts + armor;
 		// Hearts past ten are not drawn and are shown as a count, e.g. 13 hearts shows ten plus
@@ -80,12 +79,12 @@ public class HeartContainer : MonoBehaviour
 			// hearts come last.
 			for (int b = 0; b < 4; b++)
 			{
-				if (view.m_heartType == HeartType.NORMAL && currentHeart < data.currentHealth)
+				if (view.m_heartType == HeartType.NORMAL && currentHeart < p_healthData.currentHealth)
 				{
 					currentHeart++;
 					view.incrementHeart ();
 				}
-				else if (view.m_heartType == HeartType.ARMOR && currentArmor < data.currentArmor)
+				else if (view.m_heartType == HeartType.ARMOR && currentArmor < p_healthData.currentArmor)
 				{
 					currentArmor++;
 					view.incrementHeart ();

@@ -87,12 +87,12 @@ public class MainMenuHud : CnCView
 	{
 		// Ignores the press while the store view already exists, so a second tap cannot open it
 		// twice.
-		if ((bool)m_viewController.getView<IAPScreen>(ViewDefinition.IAP_SCREEN))
+		if (m_viewController.getView<IAPScreen>(ViewDefinition.IAP_SCREEN))
 		{
 			return;
 		}
 		MainMenuScreen screen = m_viewController.getView<MainMenuScreen>(ViewDefinition.MAIN_MENU);
-		if ((bool)screen)
+		if (screen)
 		{
 			screen.flashlightScreen.OnStorePressed();
 		}

@@ -150,7 +150,7 @@ public class PhantomWorm : BossEntity
         float horOffset = 3.0f;
         // The exit waypoint lies m_bodyLinks units off-centre, so a longer worm travels far enough
         // to pull its tail along behind the head.
-        float topOffset = (float)m_bodyLinks;
+        float topOffset = m_bodyLinks;
 
         // EXPOSED SIDE
         float exposedSide   = 1.8f;

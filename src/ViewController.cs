@@ -61,7 +61,7 @@ public class ViewController : Controller
 			return null;
 		}
 
-		GameObject instance = (GameObject)Instantiate(prefab, transform);
+		GameObject instance = Instantiate(prefab, transform);
 		instance.name = p_view.ToString();
 		view = instance.GetComponent<View>();
 		m_views[p_view] = view;
