@@ -163,8 +163,8 @@ public class BossEntity : EnemyEntity
 
             Vector2 spawnPosition = center + UnityEngine.Random.insideUnitCircle*circleSize;
             pickupEntity.position = new Vector2(
-                Mathf.Clamp(spawnPosition.x, -2.125f, 2.125f),
-                Mathf.Clamp(spawnPosition.y, -2.5f, 3.125f));
+                Mathf.Clamp(spawnPosition.x, Room.MIN_X, Room.MAX_X),
+                Mathf.Clamp(spawnPosition.y, Room.MIN_Y, Room.MAX_Y));
             pickupEntity.setPickupData(m_smallSoulPickup);
 
             // A pickup exactly at the centre gives a zero push direction.
@@ -232,8 +232,8 @@ public class BossEntity : EnemyEntity
 
             Vector2 spawnPosition = center + UnityEngine.Random.insideUnitCircle * circleSize;
             pickupEntity.position = new Vector2(
-                Mathf.Clamp(spawnPosition.x, -2.125f, 2.125f),
-                Mathf.Clamp(spawnPosition.y, -2.5f, 3.125f));
+                Mathf.Clamp(spawnPosition.x, Room.MIN_X, Room.MAX_X),
+                Mathf.Clamp(spawnPosition.y, Room.MIN_Y, Room.MAX_Y));
             pickupEntity.setPickupData(soulPickup);
 
             Vector2 pushDir = (pickupEntity.position - center).normalized;

@@ -145,7 +145,7 @@ public class EntityController : CnCController
 
 		PickupEntity pickup = m_gameController.currentRoom.spawnEntity<PickupEntity>(data.prefab, true);
         // Keeps the drop inside the room bounds, e.g. a spawn at (3, -4) lands at (2.125, -2.5).
-        pickup.position = new Vector2(Mathf.Clamp(spawnPosition.x, -2.125f, 2.125f), Mathf.Clamp(spawnPosition.y, -2.5f, 3.125f));
+        pickup.position = new Vector2(Mathf.Clamp(spawnPosition.x, Room.MIN_X, Room.MAX_X), Mathf.Clamp(spawnPosition.y, Room.MIN_Y, Room.MAX_Y));
         pickup.setPickupData(data);
 
         // Small souls fly toward the player at speed 5 along the given direction; every other

@@ -38,9 +38,9 @@ public class HeartPieceContainerEffects : ViewComponent
         {
             int piecesToFill = 0;
             int newHeartValue = heartData.heartSpirits + heartData.heartSpiritsToBeAdded;
-            if (newHeartValue > 3)
+            if (newHeartValue > PlayerHeartData.HEART_PIECE_CONTAINER_LIMIT)
             {
-                piecesToFill = 3 - heartData.heartSpirits;
+                piecesToFill = PlayerHeartData.HEART_PIECE_CONTAINER_LIMIT - heartData.heartSpirits;
             }
             else
             {
@@ -102,7 +102,7 @@ public class HeartPieceContainerEffects : ViewComponent
             // reads this new total.
             heartData.heartSpirits += piecesToFill;
 
-            if (heartData.heartSpirits >= 3)
+            if (heartData.heartSpirits >= PlayerHeartData.HEART_PIECE_CONTAINER_LIMIT)
             {
                 // Appended, so the heart is granted only after all the inserted piece tweens have
                 // finished.

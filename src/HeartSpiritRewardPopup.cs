@@ -16,7 +16,7 @@ public class HeartSpiritRewardPopup : ViewComponent
         playerData.heartData.heartSpiritsToBeAdded += p_increase;
         m_heartSpiritTitle.text = string.Format("+{0} HEART SPIRITS", p_increase);
 
-        int maxValue = 3;
+        int maxValue = PlayerHeartData.HEART_PIECE_CONTAINER_LIMIT;
         int newHeartValue = playerData.heartData.heartSpirits + p_increase;
         if (newHeartValue >= maxValue)
         {

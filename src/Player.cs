@@ -257,7 +257,7 @@ public class Player : Entity
             var shadowRenderer = m_shadow.GetComponent<SpriteRenderer>();
             // The shadow keeps its tint but takes its alpha from m_shadowAlpha, so a fade applied
             // earlier is undone on room entry.
-            Color shadowColor = ColorUtils.ToColor("#04001e");
+            Color shadowColor = ColorUtils.ToColor(SHADOW_COLOR);
             shadowColor.a = m_shadowAlpha;
             shadowRenderer.color = shadowColor;
         }
@@ -959,7 +959,7 @@ public class Player : Entity
         {
             m_playingAnimationFromOutside = false;
             m_effectsController.StopScreenFlashHitEffect();
-            setSortingOrder(5, false);
+            setSortingOrder(ORIGINAL_SORTING_ORDER, false);
             m_forceAnimation = false;
             m_animState = AnimationState.IDLE;
         });

@@ -97,7 +97,7 @@ public class RerollChallengePopup : ViewComponent
 			{
                 // Sort order is set only after the slide-out completes, so the card keeps its
                 // current order while the popup is still visible.
-                m_dailyChallengeView.canvas.sortingOrder = 251;
+                m_dailyChallengeView.canvas.sortingOrder = DailyChallengeView.SORTING_ORDER_DEFAULT;
             }
 
             gameObject.SetActive(false);
