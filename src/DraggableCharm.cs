@@ -103,17 +103,7 @@ public class DraggableCharm : ViewComponent, IEventSystemHandler, IBeginDragHand
             {
                 m_charmMenu.currentDraggingCharm = null;
 
-                for (int i = 0; i < m_dragContainers.Count; ++i)
-                {
-                    if (m_dragContainers[i].m_charmSlot == null)
-                    {
-                        m_dragContainers[i].deactivate();
-                    }
-                    else if (!m_dragContainers[i].m_charmSlot.locked)
-                    {
-                        m_dragContainers[i].deactivate();
-                    }
-                }
+                deactivateDragContainers();
             }
 
             m_currentCharm = null;
@@ -149,19 +139,27 @@ public class DraggableCharm : ViewComponent, IEventSystemHandler, IBeginDragHand
                 m_charmMenu.currentDraggingCharm = null;
             });
 
-            for (int i = 0; i < m_dragContainers.Count; ++i)
-            {
-                if (m_dragContainers[i].m_charmSlot == null)
-                {
-                    m_dragContainers[i].deactivate();
-                }
-                else if (!m_dragContainers[i].m_charmSlot.locked)
-                {
-                    m_dragContainers[i].deactivate();
-                }
-            }
+            deactivateDragContainers();
 
             AudioController.Play("UI-ClickDrop");
+        }
+    }
+
+    /// <summary>
+    /// The drop targets that OnBeginDrag activated: those empty or holding an unlocked slot.
+    /// </summary>
+    private void deactivateDragContainers()
+    {
+        for (int i = 0; i < m_dragContainers.Count; ++i)
+        {
+            if (m_dragContainers[i].m_charmSlot == null)
+            {
+                m_dragContainers[i].deactivate();
+            }
+            else if (!m_dragContainers[i].m_charmSlot.locked)
+            {
+                m_dragContainers[i].deactivate();
+            }
         }
     }
 }
