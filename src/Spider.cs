@@ -187,8 +187,9 @@ public class Spider : EnemyEntity {
                 this.scaleX = m_jumpDir.x > 0 ? 1 : -1;
                 m_animator.PlayWithCallBack("jump-start", jump);
             }
-        } else if (!m_randomJumper) {
-			// A floor spider above floor 2 drops straight up to the ceiling.
+        } else {
+			// A floor spider, or a random jumper gripping a wall, above floor 2 drops straight up
+			// to the ceiling.
 			m_dropping = this.getFloor() > 2;
             if (m_dropping) {
                 m_jumpDir = Vector2.up;

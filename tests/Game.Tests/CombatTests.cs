@@ -69,6 +69,18 @@ public class CombatTests : RunTest
     }
 
     [Fact]
+    public void ASpiderSpawnedOnAWallJumpsAfterItsDelay()
+    {
+        startGame();
+        Spider prefab = enemy<Spider>("Prefabs/Entities/Enemies/spider", typeof(Damager));
+        new GameObject("sprite", typeof(SpriteAnimation)).transform.SetParent(prefab.transform, false);
+        startRun();
+        Spider spider = game.currentRoom.spawnEntity<Spider>(Bestiary_spider);
+        spider.applyMeta("randomJumper");
+        runUntil(() => spider.animator.currentAnimationName == "land", Spider.MAX_JUMP_DELAY + 2f);
+    }
+
+    [Fact]
     public void ThePlayerIsHurtOnlyInPlayArmorFirstAndByTheDamagesType()
     {
         startGame();
