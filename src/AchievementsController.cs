@@ -74,10 +74,11 @@ public class AchievementsController : CnCController
         {
             return;
         }
-        // These quest methods do no check of their own, so every call reports the achievement.
-        // Callers must only call them once the quest is done, yet EvaluateAchievements calls them
-        // every time.
-        GameServices.ReportAchievementProgress("Hunter's Society Recruit", 100);
+        // Reported once a quest has been completed, as counted when Hector pays it out.
+        if (m_dataController.playerData.npcData.hectorState.questsCompleted > 0)
+        {
+            GameServices.ReportAchievementProgress("Hunter's Society Recruit", 100);
+        }
     }
     public void OnFinishedPaigeQuest()
     {
@@ -85,7 +86,10 @@ public class AchievementsController : CnCController
         {
             return;
         }
-        GameServices.ReportAchievementProgress("Collector of Oddities", 100);
+        if (m_dataController.playerData.npcData.paigeState.questsCompleted > 0)
+        {
+            GameServices.ReportAchievementProgress("Collector of Oddities", 100);
+        }
     }
 
     public void OnDailyChallengeCompleted()

@@ -96,6 +96,7 @@ public class Hector : NPCEntity
             state.questEnemy = string.Empty;
             state.questCountStarting = 0;
             state.questCountEnding = 0;
+            state.questsCompleted++;
 
             m_achievementController.OnFinishedHectorQuest();
         }

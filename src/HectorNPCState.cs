@@ -18,6 +18,7 @@ public class HectorNPCState
     public string questEnemy;
     public int questCountStarting;
     public int questCountEnding;
+    public int questsCompleted;
 
     public HectorNPCState()
     {

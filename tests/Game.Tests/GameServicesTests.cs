@@ -21,6 +21,9 @@ public class GameServicesTests : RunTest
         run(1f);
         SettingsScreen settings = view<SettingsScreen>(ViewDefinition.SETTINGS);
         Assert.Contains("GameServices: achievement 'Ghost Slayer' reported", log);
+        // No quest of Hector's or Paige's is done yet.
+        Assert.DoesNotContain("'Hunter's Society Recruit' reported", log);
+        Assert.DoesNotContain("'Collector of Oddities' reported", log);
         Assert.True(settings.m_achievementsButton.gameObject.activeSelf && settings.m_leaderboardsButton.gameObject.activeSelf);
         settings.m_backButton.onClick.Invoke();
         run(1f);

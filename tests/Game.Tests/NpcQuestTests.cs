@@ -59,6 +59,7 @@ public class NpcQuestTests : RunTest
         Assert.Equal(Dialogue_npc_hector_quest_complete, talkTo<Hector>().dialogueKey);
         Assert.Equal((souls + 1000, 100), (gameState.totalSoulsCollected, gameState.totalEctoplasmCollected));
         Assert.Equal((false, 4), (hector.questStarted, hector.interactions));
+        Assert.Equal(1, hector.questsCompleted);
     }
 
     [Fact]
