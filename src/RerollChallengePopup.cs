@@ -151,7 +151,11 @@ public class RerollChallengePopup : ViewComponent
     {
         if (IsRewardedAdReady())
         {
+            // Removed first, so a second tap before the ad shows still leaves one handler of each.
+            RewardedAdCompleted -= OnRewardedAdComplete;
+            RewardedAdSkipped -= OnRewardedAdSkipped;
             RewardedAdCompleted += OnRewardedAdComplete;
+            RewardedAdSkipped += OnRewardedAdSkipped;
             ShowRewardedAd();
         }
         else
@@ -165,8 +169,18 @@ public class RerollChallengePopup : ViewComponent
     {
         // Unsubscribing first keeps this handler from firing again for a later ad.
         RewardedAdCompleted -= OnRewardedAdComplete;
+        RewardedAdSkipped -= OnRewardedAdSkipped;
 
         rerollChallenge();
+    }
+
+    /// <summary>
+    /// A skipped ad gives no reroll; both handlers go, so a later ad shown elsewhere rerolls nothing.
+    /// </summary>
+    private void OnRewardedAdSkipped(RewardedAdNetwork p_network, AdPlacement p_location)
+    {
+        RewardedAdCompleted -= OnRewardedAdComplete;
+        RewardedAdSkipped -= OnRewardedAdSkipped;
     }
 
     private void OnRerollButton()

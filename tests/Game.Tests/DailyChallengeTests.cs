@@ -90,6 +90,12 @@ public class DailyChallengeTests : MenuTest
         run(2f);
         Assert.Equal(3, playerData.dailyChallengeData.currentChallenges[0].rerollTimes);
         Assert.Equal(500, playerData.souls);
+
+        // Two taps before the ad shows: one reroll.
+        click(reroll, "m_rerollAdsButton");
+        click(reroll, "m_rerollAdsButton");
+        run(2f);
+        Assert.Equal(4, playerData.dailyChallengeData.currentChallenges[0].rerollTimes);
     }
 
     [Fact]
