@@ -62,7 +62,10 @@ public class GameCompleteState : CnCState
     if (Advertising.IsRewardedAdReady())
     {
       // Both handlers stay subscribed until one of them runs, and each one unsubscribes both, so
-      // only the first outcome is acted on.
+      // only the first outcome is acted on. They are removed first, so a second tap before the
+      // ad shows still leaves one of each.
+      Advertising.RewardedAdCompleted -= doubleSoulsSuccess;
+      Advertising.RewardedAdSkipped -= doubleSoulsFailure;
       Advertising.RewardedAdCompleted += doubleSoulsSuccess;
       Advertising.RewardedAdSkipped += doubleSoulsFailure;
       Advertising.ShowRewardedAd();

@@ -253,6 +253,9 @@ public class GameContinueState : CnCState
     // Ads ready - proceed to showing ads
     else if (Advertising.IsRewardedAdReady())
     {
+      // Removed first, so a second tap before the ad shows still leaves one handler of each.
+      Advertising.RewardedAdCompleted -= revivedWithRewardedAdComplete;
+      Advertising.RewardedAdSkipped -= revivedWithRewardedAdFailed;
       Advertising.RewardedAdCompleted += revivedWithRewardedAdComplete;
       Advertising.RewardedAdSkipped += revivedWithRewardedAdFailed;
       Advertising.ShowRewardedAd();
@@ -301,6 +304,8 @@ public class GameContinueState : CnCState
   {
     if (Advertising.IsRewardedAdReady())
     {
+      Advertising.RewardedAdCompleted -= doubleSoulsSuccess;
+      Advertising.RewardedAdSkipped -= doubleSoulsFailure;
       Advertising.RewardedAdCompleted += doubleSoulsSuccess;
       Advertising.RewardedAdSkipped += doubleSoulsFailure;
       Advertising.ShowRewardedAd();

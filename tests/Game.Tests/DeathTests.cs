@@ -50,6 +50,8 @@ public class DeathTests : RunTest
         startRun();
         ContinueScreen screen = die();
         run(1f);
+        // Two taps before the ad shows: one revive.
+        screen.m_reviveWithRewardedAdsButton.onClick.Invoke();
         screen.m_reviveWithRewardedAdsButton.onClick.Invoke();
         runUntil(GAME_UPDATE, 15f);
         Assert.Equal(health.maxHealth, health.currentHealth);
@@ -69,8 +71,10 @@ public class DeathTests : RunTest
         // The game over counts the run's souls, not the player's.
         Assert.Equal("500", screen.m_soulsEarnedCounter.m_soulAmountLabel.text);
         screen.m_doubleSoulsButton.onClick.Invoke();
+        screen.m_doubleSoulsButton.onClick.Invoke();
         takeLevelRewards(screen.m_experienceBar);
         Assert.Equal(1000, gameState.totalSoulsCollected);
+        Assert.Equal(1, save.totalDoubleSoulsAdsWatched);
         // Xp 780: souls before doubling, 10 a ghost, 100 a room, 10 a streak point; levels 1 and 2 take 250 and 500.
         Assert.Equal((3, 30), (save.levelData.level, save.levelData.xp));
         openAndCloseTheXpInfo(screen.m_experienceBar, screen.m_experienceInfoTallyPopup);
@@ -124,7 +128,9 @@ public class DeathTests : RunTest
         runUntil(() => screen.m_doubleSoulsPopup.gameObject.activeSelf, 5f);
         run(1.1f);
         screen.m_doubleSoulsButton.onClick.Invoke();
+        screen.m_doubleSoulsButton.onClick.Invoke();
         takeLevelRewards(screen.m_experienceBar);
+        Assert.Equal(1, save.totalDoubleSoulsAdsWatched);
         openAndCloseTheXpInfo(screen.m_experienceBar, screen.m_experienceInfoTallyPopup);
         screen.m_exitButton.onClick.Invoke();
         runUntil(FLASHLIGHT_SELECT, 5f);
